@@ -1,0 +1,150 @@
+using System;
+using UnityEngine.UI;
+using UnityEngine;
+using System.Collections.Generic;
+
+
+/// <summary>
+/// Loads a list of resources one at a time through the pool, updates the bar, then closes itself
+/// and runs the callback.
+/// </summary>
+public class LoadingWindow : UIWindowBase
+{
+    private string _dec = "Loading";
+    private Slider progress;
+    private float time = 0;
+    LoadManager.Resfun _rescallback;
+    private bool _isclose = true;
+
+    List<GameObject> gols = new List<GameObject>();
+
+    public LoadingWindow()
+    {
+    }
+
+    public override void OnClose()
+    {
+        base.OnClose();
+    }
+
+    public override void OnOpen()
+    {
+        print("  ===  loading OnOpen");
+        UGUITool.set_icon(GetImage("img_logo"), "UI_logo", true);
+        time = 0;
+        progress = GetSlider("progressbar");
+        if (progress != null)
+        {
+            progress.value = 0;
+        }
+    }
+
+    void Progressing(LoadState loadState)
+    {
+        float n = loadState.progress;
+        if (loadState.isDone == true)
+        {
+            for (int i = gols.Count, icc = 0; icc < i; icc++)
+            {
+                if (gols[icc] == null) continue;
+                GameObjectManager.DestroyGameObjectByPool(gols[icc], false);
+                // Pooled objects were hidden on creation; they go back to the pool and are made
+                // active again once loading finishes.
+                gols[icc].SetActive(true);
+            }
+            // With no delay the close and callback run at once; otherwise they wait delaytime
+            // seconds. Callback errors are logged so they cannot stop the close.
+            if (time == 0)
+            {
+                if (_isclose)
+                {
+                    LoadManager.GetInstance().CloseLoadingWindow();
+                }
+                try
+                {
+                    if (_rescallback != null)
+                    {
+                        _rescallback();
+                    }
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogError("===>loading" + e.ToString());
+                }
+
+            }
+            else
+            {
+                Timer.DelayCallBack(time, delegate {
+                    if (_isclose)
+                    {
+                        LoadManager.GetInstance().CloseLoadingWindow();
+                    }
+                    try
+                    {
+                        if (_rescallback != null)
+                        {
+                            _rescallback();
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogError(e.ToString());
+                    }
+                });
+            }
+        }
+
+        if (progress != null)
+        {
+            progress.value = n;
+        }
+
+        SetText("txt_loading",CfgData.GetLanString("14")+ n.ToString("p0"));
+        SetText("txt_version", "版本:" + SystemInfoTool.GetSysInfo(SystemInfoTool.SystemInfoNames.version));
+    }
+    void doloading(string res)
+    {
+        GameObjectManager.CreateGameObjectByPoolAsync(res, delegate (GameObject tgo)
+        {
+            tgo.SetActive(false);
+            gols.Add(tgo);
+
+            // Progress is loaded count over total, e.g. 3 of 4 gives 0.75; at 1 the chain ends,
+            // otherwise the next resource is requested.
+            p = p + 1;
+            LoadState loadState = new LoadState();
+            loadState.progress = (float)p / reslen;
+            if (loadState.progress >= 1)
+            {
+                loadState.isDone = true;
+            }
+            else
+            {
+                doloading(lsres[p]);
+            }
+            Progressing(loadState);
+        });
+    }
+
+    int p,reslen;
+    List<string> lsres;
+    internal void SetResLoad(List<string> res,LoadManager.Resfun rescallback, float delaytime, string dec = "Loading",bool isclose= true)
+    {
+        _rescallback = rescallback;
+        time = delaytime;
+        _dec = dec;
+        _isclose = isclose;
+        p = 0;
+        lsres = res;
+        // Reads res.Count before the null check, so a null list throws here; an empty list fails
+        // at res[0].
+        reslen = res.Count;
+        gols = new List<GameObject>();
+        if (lsres != null)
+        {
+            doloading(res[p]);
+        }
+
+    }
+}

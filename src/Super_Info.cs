@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class Super_info : UIBase
+{
+    internal int id;
+    internal string str;
+    internal string img;
+    internal Vector3 pos;
+    float waittime = 0.7f;
+    float showtime = 0.3f;
+    float hidetime = 0.3f;
+
+    /// <summary>
+    /// Places the popup 20 units in front of the main camera, fades and lifts it, then returns it
+    /// to the pool. Returns the seconds until it is removed (0.3 + 0.7 = 1.0).
+    /// </summary>
+    public float Doit()
+    {
+        AnimSystem.StopAnim(gameObject);
+
+        var xcam = BuildWorld.GetInstence().GetCameras();
+        if(xcam == null)
+        {
+            // With no camera the object is still returned to the pool, and the method reports 0.7
+            // s.
+            GameObjectManager.DestroyGameObjectByPool(gameObject, hidetime + waittime);
+            return 0.7f;
+        }
+
+        if(xcam != null)
+        {
+            var xc = xcam.MainCamer;
+            transform.position = xc.transform.position + xc.transform.forward * 20;
+            transform.forward = xc.transform.forward;
+        }
+        
+        GetGameObject("spr_img").set_SpriteRender(img);
+        transform.gameObject.SetActive(true);
+
+        gameObject.AlphaTo(0, 1, showtime - 0.1f);
+        gameObject.Move(null, transform.position + Vector3.up * 1.5f, 0, showtime, true, InterpType.InOutBack);
+
+        // The fade-out waits for waittime, so it starts 0.7 s after the show.
+        gameObject.AlphaTo(1, 0, showtime - 0.1f, waittime);
+        gameObject.Move(null, transform.position + Vector3.up * 1.5f, waittime, hidetime, true, InterpType.InOutBack);
+
+        GameObjectManager.DestroyGameObjectByPool(gameObject, hidetime + waittime);
+
+        return hidetime + waittime;
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class TestWindow : UIWindowBase
+{
+    public TestWindow()
+    {
+    }
+
+    public override void OnClose()
+    {
+
+    }
+
+    public override void OnOpen()
+    {
+        // Default level id shown in the input.
+        int lid = 100000;
+        SetInputText("inp_test", lid.ToString());
+        AddOnClickListener("btn_test", Btn_test);
+    }
+
+    void Btn_test(InputUIOnClickEvent e)
+    {
+        var txtlvl = GetText("txt_test_level").text;
+        if (string.IsNullOrEmpty(txtlvl))
+        {
+            return;
+        }
+
+        // Throws on any text that is not an integer.
+        int slvl = int.Parse(txtlvl);
+        Debug.Log(string.Format("==>{0}", slvl));
+        ApplicationStatusManager.GetStatus<MainMenuStatus>().StartGame(slvl);
+    }
+}
