@@ -774,7 +774,7 @@ public class AD
     #region=====Video
     public static EnumEvents.AD AType = EnumEvents.AD.None;
 
-    public static bool isVideoPlaying = true;
+    public static bool isVideoPlaying = false;
     public static int currADid = 0;
 
     public static void PlayVideo(int id,EnumEvents.AD type) {

@@ -68,7 +68,7 @@ public class AlterAwardWindow : UIWindowBase
         GameObject bg = GetGameObject("btn_img_bg");
         GameObject content = GetGameObject("lay_al");
         AnimSystem.UguiAlpha(bg, 0.1f, 1f, 0.3f);
-        AnimSystem.Move(content, Vector3.down * 120, Vector3.zero, 0f, 0.2f, true, AnimSystem.InterpType.OutBack);
+        AnimSystem.Move(content, Vector3.down * 120, Vector3.zero, 0f, 0.2f, true, InterpType.OutBack);
         AnimSystem.UguiAlpha(content, 0.1f, 1f, 0.1f);
         AudioManager.PlaySound2D("Snd_0021");
         AudioManager.PlaySound2D("Snd_0026", 1, true);

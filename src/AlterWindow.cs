@@ -67,7 +67,7 @@ public class AlterWindow : UIWindowBase
         GameObject bg = GetGameObject("btn_img_bg");
         GameObject content0 = GetGameObject("lay_al");
         AnimSystem.UguiAlpha(bg, 0.1f, 1f, 0.3f);
-        AnimSystem.Move(content0, Vector3.down*120, Vector3.zero, 0f, 0.2f, true,AnimSystem.InterpType.OutBack);
+        AnimSystem.Move(content0, Vector3.down*120, Vector3.zero, 0f, 0.2f, true,InterpType.OutBack);
         AnimSystem.UguiAlpha(content0, 0.1f, 1f, 0.1f);
     }
     void BackClock(object[] l_objs=null)

@@ -158,6 +158,7 @@ public class GameingStatus : IApplicationStatus
                 CloseVictoriesRequiredWindow();
                 OpenGameingWindow();
                 OpenPlayerControlWindow();
+                ApplicationStatusManager.GetStatus<MainMenuStatus>().OpenStageGoWindow();
             });
         }, 0, -1, "Loading");
     }

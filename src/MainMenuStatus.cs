@@ -39,6 +39,7 @@ public class MainMenuStatus : IApplicationStatus
         InputManager.AddAllEventListener("InputUIOnClickEvent", Btn_Click);
         PlayerModel.SetVibrate(PlayerModel.GetVibrate());
         PlayerModel.GetInstence().InitPlayerModel();
+        PlayerModel.Init();
       res = new List<string>() {"NewLevel_item_00", "NewLevel_item_01", "NewLevel_item_02", "NewLevel_item_03", "NewLevel_item_04", "NewLevel_item_05", "NewLevel_item_06", "NewLevelWindow", "EFX_ui_jiantou", "EFX_res_hezi", "EFX_ui_xiaoyazi" };
 
         LoadManager.GetInstance().ShowLoading(res, () =>
@@ -148,10 +149,14 @@ public class MainMenuStatus : IApplicationStatus
 
     public void OpenGetNotifyWindow(object[] args = null)
     {
+        OpenUI<GetNotifyWindow>();
     }
 
     public void CloseGetNotifyWindow(object[] args = null)
     {
+        GetNotifyWindow window = UIManager.GetUI<GetNotifyWindow>();
+        if (window != null)
+            CloseUI<GetNotifyWindow>();
     }
 
     public void OpenStageGoWindow(object[] args = null)

@@ -152,7 +152,7 @@ public class PlayerControlWindow : UIWindowBase
             // it again.
             Game.GetInstence().set_pause(false);
             PlayerModel.GetInstence().Buy(fight_item_shop_list[click_index] ,
-                OnBuySucess: delegate(string _shopid , PlayerModel.MoneyType _mt, int xnum)
+                bfok: delegate(string _shopid , PlayerModel.MoneyType _mt, int xnum)
                 {
                     Game.GetInstence().set_pause(true);
                     // After a successful purchase the item is consumed at once, so buying from an
@@ -161,7 +161,7 @@ public class PlayerControlWindow : UIWindowBase
                     comp_use_item(use_item);
                     PlayerModel.GetInstence().AddTaskComp(TaskType.USE_PROP);
                 } ,
-            OnBuyFailed : delegate (string _shopid , PlayerModel.MoneyType _mt, int xnum)
+            bfnotok : delegate (string _shopid , PlayerModel.MoneyType _mt, int xnum)
                 {
                     Game.GetInstence().set_pause(true);
                     AlterManager.GetInstence().InsufficientAlter(
@@ -179,16 +179,16 @@ public class PlayerControlWindow : UIWindowBase
                         null
                     );
                 } ,
-            OnTransactionCash : delegate (string _shopid , PlayerModel.MoneyType _mt, int xnum)
+            bfrmb : delegate (string _shopid , PlayerModel.MoneyType _mt, int xnum)
                 {
                     Game.GetInstence().set_pause(true);
                     Debug.Log(string.Format("==>Btn_Buy Cash:{0}",_shopid));
                 } ,
-            OnCashFailed : delegate (string _shopid , PlayerModel.MoneyType _mt, int xnum)
+            cancel : delegate (string _shopid , PlayerModel.MoneyType _mt, int xnum)
                 {
                     Game.GetInstence().set_pause(true);
                 } ,
-			                         isbuybatteries:false);
+			                         issilence:false);
         }
     }
 

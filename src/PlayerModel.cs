@@ -1119,6 +1119,7 @@ public class PlayerModel
 
     public void NotifiPower()
     {
+        GlobalEvent.DispatchEvent(PlayerModel.ModelEvents.propertychange);
     }
 
     public int GetTimeStap()

@@ -12,6 +12,13 @@ using UnityEngine.UI;
 /// </summary>
 public class ShopWindow : UIWindowBase
 {
+    public enum shopindex
+    {
+        Cookie = 1,
+        Power = 2,
+        Gold = 3,
+        Present = 4,
+    }
     private List<UIBase> lsidex;
     private Dictionary<string, UIBase> ouils = new Dictionary<string, UIBase>();
     public int curridx = -1;
