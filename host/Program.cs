@@ -83,6 +83,9 @@ public static class Program
                     EngineLoop.Step(STEP);
                 }
                 break;
+            case "open":
+                typeof(UIManager).GetMethod("OpenUIWindow").MakeGenericMethod(typeof(UIManager).Assembly.GetType(arg1)).Invoke(null, null);
+                break;
             case "show":
                 Console.Write(Show());
                 Console.Out.Flush();

@@ -499,7 +499,7 @@ public class AD
     /// <returns></returns>
     public bool ADCanPlay(int ad_id)
     {
-        return true;
+        return ADCanPlayInfo(ad_id).CanPlay;
     }
 
 

@@ -140,7 +140,6 @@ public class DailyRewardWindow : UIWindowBase
         string[] names;
         string[] nums;
         PlayerModel.GetInstence().GetAwardListNum(PlayerModel.DataType.sign, singleday.GetString("id"), out names, out nums);
-        PlayerModel.SetItem(names, nums);
         AlterManager.GetInstence().AwardAlter(names, nums);
     }
 

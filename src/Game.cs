@@ -667,5 +667,7 @@ public class Game
         StageLost = false;
         is_pause = false;
         PlayerModel.GetInstence().SetTrialID("0");
+        PlayerModel.isroletry = false;
+        PlayerModel.GetInstence().InitHero();
     }
 }

@@ -182,8 +182,7 @@ public class GameingStatus : IApplicationStatus
         // map while the state stays put.
         curr_lv++;
         int num=LevelInfo.GetAllMapNum("allNormalMapInfo");
-        // Strict comparison: with num maps, the level equal to num is never entered from here.
-        if (num > curr_lv)
+        if (num >= curr_lv)
         {
             ApplicationStatusManager.EnterStatus<GameingStatus>();
         }
@@ -216,7 +215,7 @@ public class GameingStatus : IApplicationStatus
     /// </summary>
     public void Lose(object[]args=null)
     {
-        if (!isingame)
+        if (!isingame || !Game.GetInstence().StageLost)
             return;
         string item = "gameing";
         if (AD.CanPlayVideo())

@@ -57,9 +57,7 @@ public class GuideSyetem : FrameWork.GuideSystem.GuideSystemBase
             }
             else if (m_currentGuideData.GetString("MonsterNum") != null)
             {
-                // Needs an exact match: if the count skips past MonsterNum the step never advances
-                // by this rule.
-                if (Game.GetInstence().Check_Monster_key.Count ==  m_currentGuideData.GetInt("MonsterNum"))
+                if (Game.GetInstence().Check_Monster_key.Count >=  m_currentGuideData.GetInt("MonsterNum"))
                 {
                     return true;
                 }

@@ -3,13 +3,21 @@
 /// </summary>
 public class GuideWindow : FrameWork.GuideSystem.GuideWindowBase
 {
+    /// <summary>
+    /// The dark layer over the screen; only objects raised by SetGuideMode stay above it.
+    /// </summary>
     public void ShowMask(bool show)
     {
-        throw new System.NotImplementedException("issue E");
+        SetActive("mask", show);
     }
 
+    /// <summary>
+    /// Hides the finger, the slide hint and the tap sign.
+    /// </summary>
     public void ClearTips()
     {
-        throw new System.NotImplementedException("issue E");
+        SetActive("finger", false);
+        SetActive("EFX_ui_shoushi", false);
+        SetActive("click", false);
     }
 }

@@ -11,8 +11,18 @@ public class HostRun
     public string SaveDir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
     public string Log = string.Empty;
 
+    /// <summary>
+    /// When true (the default), the save starts with the tutorial guide done.
+    /// </summary>
+    public bool GuideDone = true;
+
     public string Run(string script)
     {
+        if (GuideDone && !Directory.Exists(SaveDir))
+        {
+            Directory.CreateDirectory(SaveDir);
+            File.WriteAllText(Path.Combine(SaveDir, "GuideRecord.txt"), "GuideEnd\ttrue\n");
+        }
         ProcessStartInfo psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll"))
         {
             RedirectStandardInput = true,

@@ -210,9 +210,12 @@ public class UIBase : MonoBehaviour
         ((RectTransform)transform).sizeDelta = new Vector2(width, height);
     }
 
+    /// <summary>
+    /// Raises go above the guide mask at that order until the guide step ends.
+    /// </summary>
     public void SetGuideMode(GameObject go, int order)
     {
-        throw new NotImplementedException("issue E");
+        FrameWork.GuideSystem.GuideSystemBase.s_raised[go] = order;
     }
 
     public void AddOnClickListener(string name, InputEventHandle<InputUIOnClickEvent> callback, string parm = null)
@@ -257,6 +260,7 @@ public class UIBase : MonoBehaviour
         UIBase ui = go.GetComponent<UIBase>() ?? go.AddComponent<UIBase>();
         ui.UIName = itemName;
         ui.m_UIID = -1;
+        ui.m_listeners.Clear();
         m_items.Add(ui);
         return ui;
     }
