@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -33,7 +32,7 @@ public class GuideTests
         int walked = log.IndexOf("OnEndGuide aSTEP ===== </color> 3");
         Assert.True(walked > log.IndexOf("OnEndGuide aSTEP ===== </color> 2") && walked < log.IndexOf("GuidBehave STEP ===== </color> 4"));
         Assert.Contains("OnEndGuide aSTEP ===== </color> 4", log);
-        Assert.Contains("GuideEnd\ttrue", File.ReadAllText(Path.Combine(host.SaveDir, "GuideRecord.txt")));
+        Assert.Contains("GuideEnd\ttrue", host.Record("GuideRecord"));
 
         string again = host.Run(Menu + "show\n");
         Assert.Equal("[TestWindow] [NewLevelWindow]", Windows(again));

@@ -18,10 +18,9 @@ public class HostRun
 
     public string Run(string script)
     {
-        if (GuideDone && !Directory.Exists(SaveDir))
+        if (GuideDone && !File.Exists(Path.Combine(SaveDir, "GuideRecord.txt")))
         {
-            Directory.CreateDirectory(SaveDir);
-            File.WriteAllText(Path.Combine(SaveDir, "GuideRecord.txt"), "GuideEnd\ttrue\n");
+            Append("GuideRecord", "GuideEnd\ttrue\n");
         }
         ProcessStartInfo psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll"))
         {
@@ -41,6 +40,34 @@ public class HostRun
             Log = err.Result;
             return output;
         }
+    }
+
+    /// <summary>
+    /// A new save holding the given record files: name, lines, name, lines...
+    /// </summary>
+    public static HostRun Seeded(params string[] files)
+    {
+        HostRun host = new HostRun();
+        for (int i = 0; i < files.Length; i += 2)
+        {
+            host.Append(files[i], files[i + 1]);
+        }
+        return host;
+    }
+
+    /// <summary>
+    /// Adds lines to a saved record; a later line overrides an earlier one with the same key.
+    /// </summary>
+    public void Append(string record, string lines)
+    {
+        Directory.CreateDirectory(SaveDir);
+        File.AppendAllText(Path.Combine(SaveDir, record + ".txt"), lines);
+    }
+
+    public string Record(string name)
+    {
+        string path = Path.Combine(SaveDir, name + ".txt");
+        return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
     }
 
     /// <summary>

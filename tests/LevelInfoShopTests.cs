@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -11,31 +10,10 @@ public class LevelInfoShopTests
 {
     const string Login = "click btn_login\nwait 3\n";
 
-    /// <summary>
-    /// A new save (guide done, as HostRun makes it) holding the given record files: name, content, ...
-    /// </summary>
-    static HostRun Seeded(params string[] files)
-    {
-        HostRun host = new HostRun();
-        Directory.CreateDirectory(host.SaveDir);
-        File.WriteAllText(Path.Combine(host.SaveDir, "GuideRecord.txt"), "GuideEnd\ttrue\n");
-        for (int i = 0; i < files.Length; i += 2)
-        {
-            File.WriteAllText(Path.Combine(host.SaveDir, files[i] + ".txt"), files[i + 1]);
-        }
-        return host;
-    }
-
-    static string Record(HostRun host, string name)
-    {
-        string path = Path.Combine(host.SaveDir, name + ".txt");
-        return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
-    }
-
     [Fact]
     public void LevelInfoBuysTogglesAndStartsWithTheChosenBooster()
     {
-        HostRun host = Seeded("player_item", "3599\t1000\n");
+        HostRun host = HostRun.Seeded("player_item", "3599\t1000\n");
         string[] shows = host.Run(Login + "click btn_item_00 1\nwait 1\nshow\n"
             + "click btn_buy_00\nclick btn_add\nclick btn_ok\nwait 0.5\nshow\n"
             + "click btn_buyok_00\nshow\nclick btn_use_00\nclick btn_go\nwait 3\nshow\n").Split("--\n");
@@ -59,14 +37,14 @@ public class LevelInfoShopTests
         Assert.Contains("[VictoriesRequiredWindow]", shows[3]);
         Assert.DoesNotContain("[Level_InfoWindow]", shows[3]);
         Assert.Contains("[Umeng] level start 1", host.Log);
-        Assert.Contains("3505\t1", Record(host, "player_item"));
-        Assert.Contains("HealthPower\t9", Record(host, "PlayerInfo"));
+        Assert.Contains("3505\t1", host.Record("player_item"));
+        Assert.Contains("HealthPower\t9", host.Record("PlayerInfo"));
     }
 
     [Fact]
     public void ShortOfCoinsOrStaminaTheOffersPayByVideo()
     {
-        HostRun host = Seeded("PlayerInfo", "HealthPower\t0\n");
+        HostRun host = HostRun.Seeded("PlayerInfo", "HealthPower\t0\n");
         string[] shows = host.Run(Login + "click btn_item_00 1\nwait 1\nclick btn_buy_00\nclick btn_ok\nwait 0.5\nshow\n"
             + "click btn_time\nwait 0.5\nshow\nclick btn_img_bg\nclick btn_go\nwait 0.5\nshow\n"
             + "click btn_time\nwait 0.5\nclick btn_img_bg\nclick btn_return\nwait 0.5\nshow\n"
@@ -100,7 +78,7 @@ public class LevelInfoShopTests
     [Fact]
     public void ShopSellsPacksVideoRowsAndTabRowsAndClosesCleanly()
     {
-        HostRun host = Seeded("player_item", "3599\t1000\n");
+        HostRun host = HostRun.Seeded("player_item", "3599\t1000\n");
         string[] shows = host.Run(Login + "click btn_shop\nwait 1\nshow\nclick btn_shop 2\nclick btn_ok\nwait 0.5\nshow\n"
             + "click btn_img_bg\nclick btn_shop 1\nwait 0.5\nclick btn_shop 1\nwait 0.5\nclick btn_shop 1\nwait 0.5\nshow\n"
             + "click btn_img_bg\nclick btn_shop_idx 1\nwait 1\nclick btn_shop 7\nclick btn_add\nclick btn_ok\nwait 0.5\n"
@@ -127,8 +105,8 @@ public class LevelInfoShopTests
         // The video pack pays out after its third video.
         Assert.StartsWith("[GoodsAlterWindow]", shows[2]);
         Assert.DoesNotContain("click: btn_shop(1)", shows[2]);
-        Assert.Contains("3505\t1", Record(host, "player_item"));
-        Assert.Contains("3507\t1", Record(host, "player_item"));
+        Assert.Contains("3505\t1", host.Record("player_item"));
+        Assert.Contains("3507\t1", host.Record("player_item"));
 
         Assert.StartsWith("[GoodsAlterWindow]", shows[3]);
         Assert.Contains("txt_cookies_num active=True text=\"20\"", shows[3]);
@@ -149,7 +127,7 @@ public class LevelInfoShopTests
     [Fact]
     public void ChapterBoxOpensOnceWhenItsStarsAreReached()
     {
-        HostRun host = Seeded("stage_star", "1\t3\n2\t3\n3\t2\n", "PlayerInfo", "ClearStage\t3\n");
+        HostRun host = HostRun.Seeded("stage_star", "1\t3\n2\t3\n3\t2\n", "PlayerInfo", "ClearStage\t3\n");
         string[] shows = host.Run(Login + "show\nclick img_box_close_0\nwait 0.5\nshow\nclick btn_img_bg\nwait 0.5\nshow\n").Split("--\n");
 
         Assert.Contains("txt_star_num0 active=True text=\"8/8\"", shows[0]);
@@ -169,7 +147,7 @@ public class LevelInfoShopTests
         string again = host.Run(Login + "click img_box_close_0\nwait 0.5\nshow\n");
         Assert.Contains("img_box_open_0 active=True", again);
         Assert.DoesNotContain("[AlterAwardWindow]", again);
-        Assert.Contains("3599\t200", Record(host, "player_item"));
+        Assert.Contains("3599\t200", host.Record("player_item"));
     }
 
     [Fact]
@@ -187,7 +165,7 @@ public class LevelInfoShopTests
     [Fact]
     public void WindowsOpenedDirectlyDoWhatTheirButtonsSay()
     {
-        HostRun host = Seeded("player_item", "3599\t1000\n");
+        HostRun host = HostRun.Seeded("player_item", "3599\t1000\n");
         string[] shows = host.Run(Login + "open KiwiWindow\nshow\nclick btn_ok\nwait 0.5\nshow\nclick btn_img_bg\n"
             + "open NotPowerWindow\nshow\nclick btn_ok\nwait 0.5\nshow\nclick btn_img_bg\nopen AchievementWindow\nshow\n"
             + "open MainMenuWindow\ntext txt_lv 2\nclick btn_start_game\nwait 5\nopen LoseWindow\nclick btn_continue\nwait 3\nshow\n"
@@ -213,7 +191,7 @@ public class LevelInfoShopTests
     [Fact]
     public void QuantityDialogStaysWithinWhatIsLeftToday()
     {
-        HostRun host = Seeded("player_item", "3597\t100\n");
+        HostRun host = HostRun.Seeded("player_item", "3597\t100\n");
         string[] shows = host.Run(Login + "click btn_add_power\nwait 1\nclick btn_shop 13\nclick btn_add\nclick btn_add\nclick btn_add\nclick btn_add\nshow\n"
             + "click btn_sub\nclick btn_sub\nclick btn_sub\nshow\nclick btn_cancel\n"
             + "click btn_shop 13\nclick btn_add\nclick btn_ok\nwait 0.5\nclick btn_img_bg\n"
@@ -234,7 +212,7 @@ public class LevelInfoShopTests
     [Fact]
     public void DailyLimitMarksTheRowBoughtUntilANewDay()
     {
-        HostRun host = Seeded("player_item", "3597\t100\n");
+        HostRun host = HostRun.Seeded("player_item", "3597\t100\n");
         string buy = host.Run(Login + "click btn_add_power\nwait 1\nclick btn_shop 13\nclick btn_add\nclick btn_add\nclick btn_ok\nwait 0.5\nclick btn_img_bg\nshow\n");
         Assert.Contains("txt_diamo_num active=True text=\"70\"", buy);
         Assert.DoesNotContain("click: btn_shop(13)", buy);
@@ -243,8 +221,7 @@ public class LevelInfoShopTests
         string sameDay = host.Run(Login + "click btn_add_power\nwait 1\nshow\n");
         Assert.DoesNotContain("click: btn_shop(13)", sameDay);
 
-        string path = Path.Combine(host.SaveDir, "ShopBuyDay.txt");
-        File.WriteAllText(path, "day13\t01/01/2000\n13\t3\n");
+        host.Append("ShopBuyDay", "day13\t01/01/2000\n");
         string nextDay = host.Run(Login + "click btn_add_power\nwait 1\nclick btn_shop 13\nclick btn_add\nclick btn_add\nclick btn_add\nshow\n");
         Assert.StartsWith("[ConfirmAlterWindow]", nextDay);
         Assert.Contains("txt_sub_add_num active=True text=\"3\"", nextDay);
@@ -271,7 +248,7 @@ public class LevelInfoShopTests
         Assert.StartsWith("[ShopWindow]", shows[2]);
         Assert.Contains("txt_gold_num active=True text=\"0\"", shows[2]);
         Assert.Contains("txt_diamo_num active=True text=\"0\"", shows[2]);
-        Assert.Equal("3597\t0\n", Record(host, "player_item"));
+        Assert.Equal("3597\t0\n", host.Record("player_item"));
         Assert.DoesNotContain("ShopBuyItemComp", host.Log);
     }
 }

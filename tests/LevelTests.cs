@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -34,15 +33,6 @@ public class LevelTests
     static int Count(string show, string what)
     {
         return Regex.Matches(show, Regex.Escape(what)).Count;
-    }
-
-    /// <summary>A new save holding these player_item records (after a first start, so HostRun seeds its own).</summary>
-    static HostRun WithItems(string records)
-    {
-        HostRun host = new HostRun();
-        host.Run(string.Empty);
-        File.AppendAllText(Path.Combine(host.SaveDir, "player_item.txt"), records);
-        return host;
     }
 
     [Fact]
@@ -138,7 +128,7 @@ public class LevelTests
         Assert.Contains("music bgm1 volume=0.9", s[5]);
         Assert.Contains("[NewLevelWindow]", s[6]);
 
-        string saved = File.ReadAllText(Path.Combine(host.SaveDir, "PlayerInfo.txt"));
+        string saved = host.Record("PlayerInfo");
         Assert.Contains("Music\t1", saved);
         Assert.Contains("Vibrate\t0", saved);
     }
@@ -146,7 +136,7 @@ public class LevelTests
     [Fact]
     public void FightItemsUsedOrBoughtAndMonsterWavesLand()
     {
-        HostRun host = WithItems("3502\t2\n3599\t150\n");
+        HostRun host = HostRun.Seeded("player_item", "3502\t2\n3599\t150\n");
         string[] s = Shows(host.Run(Start(5, 5) + "show\nclick item_1 0\nwait 0.2\nshow\nclick item_2 1\nwait 0.2\nshow\n"
             + "click btn_ok\nwait 0.2\nshow\nclick item_2 1\nclick btn_ok\nwait 0.2\nshow\nclick btn_cancel\nwait 21\nshow\n"));
 
@@ -167,7 +157,7 @@ public class LevelTests
         Assert.Contains("[Umeng] event UseItem 3502", host.Log);
         Assert.Contains("[Umeng] event shop_buy 28", host.Log);
         Assert.Contains("[Umeng] event UseItem 3503", host.Log);
-        string items = File.ReadAllText(Path.Combine(host.SaveDir, "player_item.txt"));
+        string items = host.Record("player_item");
         Assert.Contains("3599\t50", items);
         Assert.Contains("3502\t1", items);
     }
@@ -196,7 +186,7 @@ public class LevelTests
     [Fact]
     public void ContactCostsALifeOnlyWithoutInvincibilityAndLivesOutOfferARevive()
     {
-        HostRun host = WithItems("3512\t1\n");
+        HostRun host = HostRun.Seeded("player_item", "3512\t1\n");
         string[] s = Shows(host.Run(Start(4, 4) + "click item_3 2\nkeydown S\nwait 0.6\nshow\nwait 9.6\nshow\nkeyup S\n"
             + Hold("W", 0.1) + "wait 0.3\n" + Hold("A", 0.4) + "wait 4\nshow\nclick btn_time\nwait 0.5\nshow\n"));
 

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -33,6 +32,6 @@ public class LoginTests
 
         string again = host.Run("show\n");
         Assert.Contains("[LoginWindow]", again);
-        Assert.Contains("MID\t", File.ReadAllText(Path.Combine(host.SaveDir, "CustonInfo.txt")));
+        Assert.Contains("MID\t", host.Record("CustonInfo"));
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -15,36 +14,11 @@ public class StorageTaskAdTests
     const string GoLevel1 = "click btn_item_00 1\nwait 1\nclick btn_go\nwait 6\n";
     const string WinLevel1 = "keydown D\nwait 0.6\nkeyup D\nkeydown J\nwait 0.1\nkeyup J\nwait 1\n";
 
-    static HostRun Seeded(params string[] files)
-    {
-        HostRun host = new HostRun();
-        Directory.CreateDirectory(host.SaveDir);
-        File.WriteAllText(Path.Combine(host.SaveDir, "GuideRecord.txt"), "GuideEnd\ttrue\n");
-        for (int i = 0; i < files.Length; i += 2)
-        {
-            Append(host, files[i], files[i + 1]);
-        }
-        return host;
-    }
-
-    /// <summary>
-    /// A later line of a record file overrides an earlier one with the same key.
-    /// </summary>
-    static void Append(HostRun host, string name, string lines)
-    {
-        File.AppendAllText(Path.Combine(host.SaveDir, name + ".txt"), lines);
-    }
-
-    static string Record(HostRun host, string name)
-    {
-        return File.ReadAllText(Path.Combine(host.SaveDir, name + ".txt"));
-    }
-
     [Fact]
     public void StorageListsOwnedItemsAndUpgradesTheHeroWithCookies()
     {
         // 13 owned items: two rows of the list, the 13th alone in the second.
-        HostRun host = Seeded("player_item", "3596\t10\n3502\t2\n3501\t1\n3503\t1\n3505\t1\n3507\t1\n3512\t1\n"
+        HostRun host = HostRun.Seeded("player_item", "3596\t10\n3502\t2\n3501\t1\n3503\t1\n3505\t1\n3507\t1\n3512\t1\n"
             + "3599\t5\n3400\t1\n3401\t1\n3402\t1\n3555\t1\n3600\t1\n");
         string[] shows = host.Run(Login + "click btn_storage\nwait 0.5\nshow\nclick item_00 3596\nclick btn_up_00\nwait 0.5\nshow\n"
             + "click btn_return\nwait 0.5\nshow\n").Split("--\n");
@@ -72,13 +46,13 @@ public class StorageTaskAdTests
         Assert.Contains("EFX_ui_storage active=False", shows[1]);
 
         Assert.StartsWith("[TestWindow]", shows[2]);
-        Assert.Contains("PlayerGrowUp_blood100\t1", Record(host, "CustonInfo"));
+        Assert.Contains("PlayerGrowUp_blood100\t1", host.Record("CustonInfo"));
     }
 
     [Fact]
     public void UpgradeIsRefusedForWantOfCookiesAndTheOfferVideoGivesTen()
     {
-        HostRun host = Seeded();
+        HostRun host = new HostRun();
         string[] shows = host.Run(Login + "click btn_storage\nwait 0.5\nclick btn_up_01\nwait 0.5\nshow\n"
             + "click btn_ok\nwait 0.5\nshow\nclick btn_img_bg\nclick btn_up_01\nwait 0.5\nshow\n").Split("--\n");
 
@@ -96,13 +70,13 @@ public class StorageTaskAdTests
         Assert.StartsWith("[KiwiWindow]", shows[2]);
         Assert.Contains("txt_lv_01 active=True text=\"0\"", shows[2]);
         Assert.Contains("txt_cookies_num active=True text=\"10\"", shows[2]);
-        Assert.DoesNotContain("PlayerGrowUp_", Record(host, "CustonInfo"));
+        Assert.DoesNotContain("PlayerGrowUp_", host.Record("CustonInfo"));
     }
 
     [Fact]
     public void TrialHeroPlaysTheNextLevelOnlyAndTheOfferIsGone()
     {
-        HostRun host = Seeded("PlayerInfo", "ClearStage\t5\n");
+        HostRun host = HostRun.Seeded("PlayerInfo", "ClearStage\t5\n");
         string[] shows = host.Run(Login + "show\nclick btn_try\nwait 0.5\n" + GoLevel1 + WinLevel1 + "show\n"
             + "click btn_return\nwait 3\nshow\n" + GoLevel1 + "show\n").Split("--\n");
 
@@ -120,10 +94,10 @@ public class StorageTaskAdTests
     [Fact]
     public void TrialIsOfferedOnceADay()
     {
-        HostRun host = Seeded("PlayerInfo", "ClearStage\t5\n");
+        HostRun host = HostRun.Seeded("PlayerInfo", "ClearStage\t5\n");
         string first = host.Run(Login + "click btn_close\nwait 0.5\nshow\n");
         string again = host.Run(Login + "show\n");
-        Append(host, "EveryDay", "CurrDay\t" + (DateTime.Now.Day == 1 ? 2 : 1) + "\n");
+        host.Append("EveryDay", "CurrDay\t" + (DateTime.Now.Day == 1 ? 2 : 1) + "\n");
         string nextDay = host.Run(Login + "show\n");
 
         Assert.StartsWith("[TestWindow]", first);
@@ -134,7 +108,7 @@ public class StorageTaskAdTests
     [Fact]
     public void TasksCountFromTheLevelAndPayTheirReward()
     {
-        HostRun host = Seeded("player_item", "3502\t2\n");
+        HostRun host = HostRun.Seeded("player_item", "3502\t2\n");
         string[] shows = host.Run(Login + GoLevel1 + "click item_1 0\nclick item_1 0\n" + WinLevel1
             + "click btn_return\nwait 3\nclick btn_mail\nwait 0.3\nshow\nclick btn_open_3\nwait 0.3\nshow\n").Split("--\n");
 
@@ -154,11 +128,11 @@ public class StorageTaskAdTests
     [Fact]
     public void TaskIsClaimedOnlyOnceAndAllResetOnANewDay()
     {
-        HostRun host = Seeded();
+        HostRun host = new HostRun();
         string first = host.Run(Login + "click btn_mail\nwait 0.3\nclick btn_open_1\nclick btn_open_1\nclick btn_return\nwait 0.3\nclick btn_mail\nwait 0.3\nshow\n");
         Assert.Contains("host: nothing takes: click btn_open_1", host.Log);
         string again = host.Run(Login + "click btn_mail\nwait 0.3\nclick btn_open_1\nshow\n");
-        Append(host, "alltaskcomp", "TaskDay\t0\n");
+        host.Append("alltaskcomp", "TaskDay\t0\n");
         string nextDay = host.Run(Login + "click btn_mail\nwait 0.3\nshow\n");
 
         foreach (string shown in new[] { first, again })
@@ -175,10 +149,10 @@ public class StorageTaskAdTests
     [Fact]
     public void AdChainSignsOneDayAtATimeThenSchedulesTheNotification()
     {
-        HostRun host = Seeded();
+        HostRun host = new HostRun();
         string[] shows = host.Run(Login + "click btn_ad\nwait 0.3\nshow\nclick btn_bouns\nwait 0.3\nshow\n"
             + "click btn_img_bg\nclick btn_ad\nwait 0.3\nshow\n").Split("--\n");
-        Append(host, "CustonInfo", "AD_DAY_1\t0\n");
+        host.Append("CustonInfo", "AD_DAY_1\t0\n");
         string[] next = host.Run(Login + "show\nclick btn_ad\nwait 0.3\nclick btn_bouns\nwait 0.3\nshow\n").Split("--\n");
 
         Assert.StartsWith("[AdWindow]", shows[0]);
@@ -196,41 +170,41 @@ public class StorageTaskAdTests
         Assert.StartsWith("[AlterAwardWindow]", next[1]);
         Assert.Contains("txt_num active=True text=\"10\"", next[1]);
         Assert.Contains("txt_cookies_num active=True text=\"10\"", next[1]);
-        Assert.Contains("AD_SIGN_DAY\t3", Record(host, "CustonInfo"));
+        Assert.Contains("AD_SIGN_DAY\t3", host.Record("CustonInfo"));
     }
 
     [Fact]
     public void StaminaRefillsForTimeAwayCountsDownAndALevelSpendsOne()
     {
         int now = PlayerModel.GetInstence().GetTimeStap();
-        HostRun host = Seeded("PlayerInfo", "HealthPower\t3\nHealthTime\t" + (now - 1050) + "\n");
+        HostRun host = HostRun.Seeded("PlayerInfo", "HealthPower\t3\nHealthTime\t" + (now - 1050) + "\n");
         string shown = host.Run(Login + "click btn_mail\nwait 1.2\nshow\nclick btn_return\n" + GoLevel1);
 
         Assert.Contains("txt_power_num active=True text=\"6/10\"", shown);
         Assert.Contains("lay_power_time active=True", shown);
         Assert.Matches("txt_power_time active=True text=\"02:(2\\d|30)\"", shown);
         // Three whole periods were given; the stamp moved by them only, keeping the part period.
-        Assert.Contains("HealthPower\t5", Record(host, "PlayerInfo"));
-        Assert.Contains("HealthTime\t" + (now - 150), Record(host, "PlayerInfo"));
+        Assert.Contains("HealthPower\t5", host.Record("PlayerInfo"));
+        Assert.Contains("HealthTime\t" + (now - 150), host.Record("PlayerInfo"));
     }
 
     [Fact]
     public void StaminaForLongTimeAwayStopsAtTheMaximum()
     {
         int now = PlayerModel.GetInstence().GetTimeStap();
-        HostRun host = Seeded("PlayerInfo", "HealthPower\t2\nHealthTime\t" + (now - 100000) + "\n");
+        HostRun host = HostRun.Seeded("PlayerInfo", "HealthPower\t2\nHealthTime\t" + (now - 100000) + "\n");
         string shown = host.Run(Login + "click btn_mail\nwait 1.2\nshow\n");
 
         Assert.Contains("txt_power_num active=True text=\"10/10\"", shown);
         Assert.Contains("lay_power_time active=False", shown);
-        Assert.Contains("HealthPower\t10", Record(host, "PlayerInfo"));
-        Assert.Contains("HealthTime\t-1", Record(host, "PlayerInfo"));
+        Assert.Contains("HealthPower\t10", host.Record("PlayerInfo"));
+        Assert.Contains("HealthTime\t-1", host.Record("PlayerInfo"));
     }
 
     [Fact]
     public void CalendarSignsOnceADayAndGivesThatDaysReward()
     {
-        HostRun host = Seeded();
+        HostRun host = new HostRun();
         string[] shows = host.Run(Login + "open DailyRewardWindow\nwait 0.3\nshow\nclick btn_get\nwait 0.3\nshow\n"
             + "click btn_img_bg\nclick btn_get\n").Split("--\n");
 
@@ -241,13 +215,13 @@ public class StorageTaskAdTests
         Assert.StartsWith("[AlterAwardWindow]", shows[1]);
         Assert.Contains("img_hock_day_00 active=True", shows[1]);
         Assert.Contains("host: nothing takes: click btn_get", host.Log);
-        Assert.Contains("3599\t100\n", Record(host, "player_item"));
+        Assert.Contains("3599\t100\n", host.Record("player_item"));
     }
 
     [Fact]
     public void NotifyPromptClosesAndSchedulesTheNotification()
     {
-        HostRun host = Seeded();
+        HostRun host = new HostRun();
         string[] shows = host.Run(Login + "click btn_ad\nwait 0.3\nclick btn_bouns\nwait 0.3\nclick btn_img_bg\n"
             + "open GetNotifyWindow\nwait 0.3\nshow\nclick goto_notify\nwait 0.3\nshow\n").Split("--\n");
 
