@@ -73,6 +73,14 @@ public static class Program
             case "keyup":
                 Input.SetKey(Key(arg1), false);
                 break;
+            case "joystick":
+                UGUIJoyStick_hide[] sticks = UnityEngine.Object.FindObjectsOfType<UGUIJoyStick_hide>();
+                done = sticks.Length > 0;
+                foreach (UGUIJoyStick_hide stick in sticks)
+                {
+                    stick.Drag(new Vector3(float.Parse(arg1, CultureInfo.InvariantCulture), 0, float.Parse(arg2, CultureInfo.InvariantCulture)));
+                }
+                break;
             case "text":
                 done = UIManager.HostText(arg1, arg2 ?? string.Empty);
                 break;
