@@ -81,6 +81,11 @@ public static class Program
                     stick.Drag(new Vector3(float.Parse(arg1, CultureInfo.InvariantCulture), 0, float.Parse(arg2, CultureInfo.InvariantCulture)));
                 }
                 break;
+            case "touch":
+                UIBase owner = arg1 != null ? UIManager.HostOwner(arg1) : null;
+                done = arg1 == null || owner != null;
+                Input.SetTouches(owner != null ? new Vector2[] { UIManager.s_UIcamera.WorldToScreenPoint(owner.GetGameObject(arg1).transform.position) } : new Vector2[0]);
+                break;
             case "text":
                 done = UIManager.HostText(arg1, arg2 ?? string.Empty);
                 break;

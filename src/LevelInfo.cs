@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -65,10 +64,10 @@ public class LevelInfo
         }
 
         // Grids are separated by blank lines: the ground first, then one per monster layer.
-        string path = Path.Combine(Resources.RootPath, "Map", sd.GetString("map") + ".txt");
+        TextAsset map = Resources.Load("Map/" + sd.GetString("map"), typeof(TextAsset)) as TextAsset;
         List<List<string[]>> grids = new List<List<string[]>>();
         List<string[]> rows = null;
-        foreach (string line in File.ReadAllLines(path))
+        foreach (string line in map.text.Split('\n'))
         {
             string[] cells = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             if (cells.Length == 0)

@@ -50,6 +50,7 @@ public class Level_InfoWindow : UIWindowBase
         // Recreated on every open so booster choices never carry over to the next visit; every
         // slot starts at 0, meaning not used.
         useitem = new Dictionary<string, int>();
+        PlayerModel.GetInstence().SetWithLevelItem(useitem);
 
         Game.GetInstence().UIAnimMain(this.gameObject);
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Anything on the level grid: wall, block, monster or the hero. Holds its cell, lives and action,
+/// Anything on the level grid: wall, block, monster or the hero. Holds its cell and lives,
 /// and slides its transform to its cell at world position (x, 0, y).
 /// </summary>
 public class SceneObject : MonoBehaviour
@@ -37,8 +37,6 @@ public class SceneObject : MonoBehaviour
     public float step_wait;
     public HeadInfo head;
     public Animator A;
-    public Actions action = Actions.ide;
-    float action_end;
 
     Vector3 move_from;
     Vector3 move_to;
@@ -54,19 +52,16 @@ public class SceneObject : MonoBehaviour
         grace_end = 0;
         step_wait = 0;
         head = null;
-        action = Actions.ide;
-        action_end = 0;
         move_time = 0;
         move_elapsed = 0;
     }
 
     /// <summary>
-    /// Plays an action for time seconds, then returns to idle.
+    /// Plays an action's animation for time seconds, then idle; the art is a blank placeholder, so
+    /// nothing shows.
     /// </summary>
     public void PlayAction(Actions a, float time)
     {
-        action = a;
-        action_end = Time.time + time;
     }
 
     /// <summary>
@@ -105,10 +100,6 @@ public class SceneObject : MonoBehaviour
 
     protected virtual void Update()
     {
-        if (action != Actions.ide && Time.time >= action_end)
-        {
-            action = Actions.ide;
-        }
         if (move_time > 0 && move_elapsed < move_time && !Game.GetInstence().IsPause())
         {
             move_elapsed += Time.deltaTime;

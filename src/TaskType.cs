@@ -3,9 +3,7 @@
 /// </summary>
 public class TaskType
 {
-    public const int LOGIN = 1;
     public const int WIN_LEVEL = 2;
     public const int USE_PROP = 3;
     public const int KILL_MONSTER = 4;
-    public const int USE_DIAMOND = 5;
 }

@@ -24,12 +24,31 @@ public class WinWindow : UIWindowBase
 
     private void Btn_next(InputUIOnClickEvent e)
     {
-        GlobalEvent.DispatchEvent(GameingStatus.GameEvent.Next_lv);
+        Play(GameingStatus.GameEvent.Next_lv);
     }
 
     private void Btn_again(InputUIOnClickEvent e)
     {
-        GlobalEvent.DispatchEvent(GameingStatus.GameEvent.Retry);
+        Play(GameingStatus.GameEvent.Retry);
+    }
+
+    /// <summary>
+    /// As PauseWindow's retry: with no stamina left, offers the shop on tab 2 instead of a start.
+    /// </summary>
+    private void Play(GameingStatus.GameEvent start)
+    {
+        if (PlayerModel.GetInstence().GetHealthPower() <= 0)
+        {
+            AlterManager.GetInstence().InsufficientAlter("3598", () =>
+            {
+                ShopWindow.defindx = 2;
+                ApplicationStatusManager.GetStatus<MainMenuStatus>().OpenShopWindow();
+            }, null);
+        }
+        else
+        {
+            GlobalEvent.DispatchEvent(start);
+        }
     }
 
     private void Btn_return(InputUIOnClickEvent e)

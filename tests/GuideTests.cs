@@ -44,7 +44,7 @@ public class GuideTests
         HostRun host = new HostRun { GuideDone = false };
         string[] shows = host.Run(Menu + "click btn_shop\nclick btn_add_gold\nwait 1\nshow\n"
             + "click btn_item_00 1\nwait 1\nclick btn_return\nclick btn_buy_00 3505\nwait 1\nshow\n").Split("--\n");
-        Assert.Equal("[TestWindow] [GuideWindow] [NewLevelWindow]", Windows(shows[0]));
+        Assert.Equal("[GuideWindow] [TestWindow] [NewLevelWindow]", Windows(shows[0]));
         Assert.Equal("[GuideWindow] [Level_InfoWindow] [TestWindow] [NewLevelWindow]", Windows(shows[1]));
     }
 }

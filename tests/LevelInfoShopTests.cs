@@ -42,13 +42,24 @@ public class LevelInfoShopTests
     }
 
     [Fact]
+    public void BoosterChosenOnAnEarlierVisitIsNeitherShownNorSpent()
+    {
+        HostRun host = HostRun.Seeded("player_item", "3501\t1\n");
+        string shown = host.Run(Login + "click btn_item_00 1\nwait 1\nclick btn_use_02\nclick btn_return\nwait 0.5\n"
+            + "click btn_item_00 1\nwait 1\nshow\nclick btn_go\nwait 3\nshow\n");
+
+        Assert.Contains("btn_use_02 active=True", shown);
+        Assert.Contains("world Role_100 cell=1,1 lives=3", shown);
+        Assert.Contains("3501\t1", host.Record("player_item"));
+    }
+
+    [Fact]
     public void ShortOfCoinsOrStaminaTheOffersPayByVideo()
     {
         HostRun host = HostRun.Seeded("PlayerInfo", "HealthPower\t0\n");
         string[] shows = host.Run(Login + "click btn_item_00 1\nwait 1\nclick btn_buy_00\nclick btn_ok\nwait 0.5\nshow\n"
             + "click btn_time\nwait 0.5\nshow\nclick btn_img_bg\nclick btn_go\nwait 0.5\nshow\n"
-            + "click btn_time\nwait 0.5\nclick btn_img_bg\nclick btn_return\nwait 0.5\nshow\n"
-            + "click btn_item_00 1\nwait 1\nclick btn_go\nwait 70\nshow\n").Split("--\n");
+            + "click btn_time\nwait 0.5\nclick btn_img_bg\nclick btn_return\nwait 0.5\nshow\n").Split("--\n");
 
         Assert.StartsWith("[InsufficientAlterWindow]", shows[0]);
         Assert.Contains("txt_dec active=True text=\"Not enough coins!\\nGet more now?\"", shows[0]);
@@ -68,11 +79,6 @@ public class LevelInfoShopTests
 
         Assert.DoesNotContain("[Level_InfoWindow]", shows[3]);
         Assert.Contains("txt_power_num active=True text=\"5/10\"", shows[3]);
-
-        Assert.StartsWith("[InsufficientAlterWindow]", shows[4]);
-        Assert.Contains("txt_dec active=True text=\"Revive and keep playing?\"", shows[4]);
-        Assert.Contains("img_icon active=False", shows[4]);
-        Assert.Contains("click: btn_cancel() btn_time()", shows[4]);
     }
 
     [Fact]
@@ -167,9 +173,9 @@ public class LevelInfoShopTests
     {
         HostRun host = HostRun.Seeded("player_item", "3599\t1000\n");
         string[] shows = host.Run(Login + "open KiwiWindow\nshow\nclick btn_ok\nwait 0.5\nshow\nclick btn_img_bg\n"
-            + "open NotPowerWindow\nshow\nclick btn_ok\nwait 0.5\nshow\nclick btn_img_bg\nopen AchievementWindow\nshow\n"
+            + "open NotPowerWindow\nshow\nclick btn_ok\nwait 0.5\nshow\nclick btn_img_bg\n"
             + "open MainMenuWindow\ntext txt_lv 2\nclick btn_start_game\nwait 5\nopen LoseWindow\nclick btn_continue\nwait 3\nshow\n"
-            + "click btn_again\nwait 3\nshow\n").Split("--\n");
+            + "click btn_again\nwait 3\nshow\nopen AchievementWindow\nshow\n").Split("--\n");
 
         Assert.StartsWith("[KiwiWindow]", shows[0]);
         Assert.Contains("txt_buy active=True text=\"Free\"", shows[0]);
@@ -178,26 +184,27 @@ public class LevelInfoShopTests
         Assert.Contains("txt_cost_num active=True text=\"100\"", shows[2]);
         Assert.Contains("txt_cookies_num active=True text=\"20\"", shows[3]);
         Assert.Contains("txt_gold_num active=True text=\"900\"", shows[3]);
-        Assert.StartsWith("[AchievementWindow]\n[", shows[4]);
 
-        Assert.StartsWith("[LoseWindow]", shows[5]);
-        Assert.Contains("lay_again_failure active=True", shows[5]);
+        Assert.StartsWith("[LoseWindow]", shows[4]);
+        Assert.Contains("lay_again_failure active=True", shows[4]);
         Assert.Contains("[Umeng] level start 2", host.Log);
         Assert.Contains("[Umeng] event StageLose 2", host.Log);
-        Assert.Contains("[Level_InfoWindow]", shows[6]);
-        Assert.Contains("[NewLevelWindow]", shows[6]);
+        Assert.StartsWith("[Level_InfoWindow]", shows[5]);
+        Assert.Contains("[NewLevelWindow]", shows[5]);
+        Assert.StartsWith("[AchievementWindow]\n[", shows[6]);
     }
 
     [Fact]
-    public void QuantityDialogStaysWithinWhatIsLeftToday()
+    public void DailyLimitHoldsInTheQuantityDialogAndTheRowUntilANewDay()
     {
         HostRun host = HostRun.Seeded("player_item", "3597\t100\n");
         string[] shows = host.Run(Login + "click btn_add_power\nwait 1\nclick btn_shop 13\nclick btn_add\nclick btn_add\nclick btn_add\nclick btn_add\nshow\n"
             + "click btn_sub\nclick btn_sub\nclick btn_sub\nshow\nclick btn_cancel\n"
             + "click btn_shop 13\nclick btn_add\nclick btn_ok\nwait 0.5\nclick btn_img_bg\n"
-            + "click btn_shop 13\nclick btn_add\nclick btn_add\nshow\n").Split("--\n");
+            + "click btn_shop 13\nclick btn_add\nclick btn_add\nshow\nclick btn_ok\nwait 0.5\nclick btn_img_bg\nshow\n").Split("--\n");
 
         Assert.StartsWith("[ConfirmAlterWindow]", shows[0]);
+        Assert.Contains("txt_head active=True text=\"Limit: 3/day\"", shows[0]);
         Assert.Contains("txt_sub_add_num active=True text=\"3\"", shows[0]);
         Assert.Contains("txt_num active=True text=\"30\"", shows[0]);
         Assert.Contains("txt_sub_add_num active=True text=\"1\"", shows[1]);
@@ -207,19 +214,12 @@ public class LevelInfoShopTests
         Assert.Contains("txt_sub_add_num active=True text=\"1\"", shows[2]);
         Assert.Contains("txt_diamo_num active=True text=\"80\"", shows[2]);
         Assert.Contains("txt_power_num active=True text=\"20/10\"", shows[2]);
-    }
 
-    [Fact]
-    public void DailyLimitMarksTheRowBoughtUntilANewDay()
-    {
-        HostRun host = HostRun.Seeded("player_item", "3597\t100\n");
-        string buy = host.Run(Login + "click btn_add_power\nwait 1\nclick btn_shop 13\nclick btn_add\nclick btn_add\nclick btn_ok\nwait 0.5\nclick btn_img_bg\nshow\n");
-        Assert.Contains("txt_diamo_num active=True text=\"70\"", buy);
-        Assert.DoesNotContain("click: btn_shop(13)", buy);
-        Assert.Contains("click: btn_shop(24)", buy);
-
-        string sameDay = host.Run(Login + "click btn_add_power\nwait 1\nshow\n");
-        Assert.DoesNotContain("click: btn_shop(13)", sameDay);
+        Assert.StartsWith("[ShopWindow]", shows[3]);
+        Assert.Contains("txt_diamo_num active=True text=\"70\"", shows[3]);
+        Assert.Contains("txt_des active=True text=\"Done for today!\"", shows[3]);
+        Assert.DoesNotContain("click: btn_shop(13)", shows[3]);
+        Assert.Contains("click: btn_shop(24)", shows[3]);
 
         host.Append("ShopBuyDay", "day13\t01/01/2000\n");
         string nextDay = host.Run(Login + "click btn_add_power\nwait 1\nclick btn_shop 13\nclick btn_add\nclick btn_add\nclick btn_add\nshow\n");

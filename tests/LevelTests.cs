@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -40,7 +41,8 @@ public class LevelTests
     {
         HostRun host = new HostRun();
         string[] s = Shows(host.Run("click btn_login\nwait 3\nclick btn_item_00 1\nwait 1\nclick btn_go\nwait 3\nshow\n"
-            + "wait 3\nshow\n" + Hold("W", 1) + "show\njoystick 1 0.2\nwait 1\njoystick 0 0\nshow\n" + Hold("S", 1) + Hold("D", 1) + "show\n"
+            + "wait 3\nshow\n" + Hold("W", 1) + "show\njoystick 1 0.2\nwait 1\njoystick 0 0\nshow\n"
+            + "touch left_point\npress real_ctrl\nwait 0.5\nshow\ntouch down_point\nwait 1\nrelease real_ctrl\ntouch\n" + Hold("D", 1) + "show\n"
             + Hold("J", 0.1) + "wait 1\nshow\n"
             + "click btn_again\nwait 5\nshow\n" + Hold("G", 0.1) + "wait 0.5\nclick btn_return\nwait 3\nshow\n"
             + "text txt_test_level 9\nclick btn_test\nwait 6\n" + Hold("G", 0.1) + "wait 0.5\nclick btn_next\nwait 3\nshow\n"));
@@ -59,27 +61,41 @@ public class LevelTests
         Assert.Contains("world Role_100 cell=1,3", s[2]);
         Assert.Contains("txt_info_time active=True text=\"00:59\"", s[2]);
         Assert.Contains("world Role_100 cell=2,3", s[3]);
-        Assert.Contains("world Role_100 cell=2,1", s[4]);
+        // The on-screen buttons: the touch nearest a direction point walks that way, then turns.
+        Assert.Contains("world Role_100 cell=1,3", s[4]);
+        Assert.Contains("world Role_100 cell=2,1", s[5]);
 
-        Assert.Contains("[WinWindow]", s[5]);
-        Assert.Contains("txt_score active=True text=\"Score 300\"", s[5]);
-        Assert.Contains("txt_coin active=True text=\"+300\"", s[5]);
-        Assert.Contains("img_star_02 active=True", s[5]);
-        Assert.Contains("world MOD_box_00 cell=9,1", s[5]);
-        Assert.DoesNotContain("MOD_monster", s[5]);
+        Assert.Contains("[WinWindow]", s[6]);
+        Assert.Contains("txt_score active=True text=\"Score 300\"", s[6]);
+        Assert.Contains("txt_coin active=True text=\"+300\"", s[6]);
+        Assert.Contains("img_star_02 active=True", s[6]);
+        Assert.Contains("world MOD_box_00 cell=9,1", s[6]);
+        Assert.DoesNotContain("MOD_monster", s[6]);
 
-        Assert.DoesNotContain("[WinWindow]", s[6]);
-        Assert.Contains("world MOD_box_00 cell=3,1", s[6]);
-        Assert.Equal(3, Count(s[6], "world MOD_monster_01"));
+        Assert.DoesNotContain("[WinWindow]", s[7]);
+        Assert.Contains("world MOD_box_00 cell=3,1", s[7]);
+        Assert.Equal(3, Count(s[7], "world MOD_monster_01"));
 
-        Assert.Contains("[NewLevelWindow]", s[7]);
-        Assert.Contains("txt_gold_num active=True text=\"300\"", s[7]);
-        Assert.Contains("txt_power_num active=True text=\"8/10\"", s[7]);
-        Assert.Contains("img_star_02_00 active=True", s[7]);
-        Assert.Contains("img_lock_01 active=False", s[7]);
+        Assert.Contains("[NewLevelWindow]", s[8]);
+        Assert.Contains("txt_gold_num active=True text=\"300\"", s[8]);
+        Assert.Contains("txt_power_num active=True text=\"8/10\"", s[8]);
+        Assert.Contains("img_star_02_00 active=True", s[8]);
+        Assert.Contains("img_lock_01 active=False", s[8]);
 
-        Assert.Contains("txt_lv_num active=True text=\"Level 10\"", s[8]);
+        Assert.Contains("txt_lv_num active=True text=\"Level 10\"", s[9]);
         Assert.Contains("[Umeng] event StageWin 1", host.Log);
+    }
+
+    [Fact]
+    public void WinWithoutStaminaOffersEnergyInsteadOfAnotherStart()
+    {
+        HostRun host = HostRun.Seeded("PlayerInfo", "HealthPower\t0\n");
+        string shown = host.Run(Start(1, 6) + Hold("G", 0.1) + "wait 0.5\nclick btn_again\nwait 1\nshow\n");
+
+        Assert.StartsWith("[InsufficientAlterWindow]", shown);
+        Assert.Contains("txt_dec active=True text=\"Not enough energy!\\nGet more now?\"", shown);
+        Assert.Contains("[WinWindow]", shown);
+        Assert.Contains("HealthPower\t0", host.Record("PlayerInfo"));
     }
 
     [Fact]
@@ -101,7 +117,7 @@ public class LevelTests
         Assert.Contains("[FailureWindow]", s[2]);
         Assert.DoesNotContain("[InsufficientAlterWindow]", s[2]);
         Assert.Contains("lay_again_failure active=True", s[3]);
-        Assert.Contains("[Level_InfoWindow]", s[4]);
+        Assert.StartsWith("[Level_InfoWindow]", s[4]);
         Assert.Contains("txt_start_lv_num active=True text=\"Level 1\"", s[4]);
 
         Assert.Contains("[InsufficientAlterWindow]", s[5]);
@@ -235,8 +251,10 @@ public class LevelRuleTests
     [Fact]
     public void DiamondReviveIsRefusedWhenDiamondsAreShort()
     {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N")));
         Game game = Game.GetInstence();
         PlayerModel pm = PlayerModel.GetInstence();
+        pm.InitPlayerModel();
         Hero saved = pm.hero;
         pm.hero = new Hero();
         pm.hero.item["3597"] = 19;

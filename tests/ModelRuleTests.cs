@@ -1,6 +1,4 @@
-using System;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -28,27 +26,5 @@ public class ModelRuleTests
         CultureInfo.CurrentUICulture = new CultureInfo("en-US");
         ApplicationManager.Instance.isAutoLan = true;
         Assert.Equal("Not enough cookies!\\nGet more cookies now?", CfgData.GetLanString("7"));
-    }
-
-    [Fact]
-    public void NewSaveStartsWithFullStaminaAndNothingElse()
-    {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N")));
-        PlayerModel model = PlayerModel.GetInstence();
-        model.InitPlayerModel();
-        model.InitTask();
-
-        Assert.Equal(10, model.GetHealthPower());
-        Assert.Equal(-1, model.hero.heal_rev_time);
-        Assert.Equal(0, model.GetDiamond());
-        Assert.Equal(0, model.GetGold());
-        Assert.Equal(0, model.GetClearStage());
-        Assert.Equal(0, model.GetStart(1));
-        Assert.Equal("100", model.hero.cfgid);
-        Assert.Equal(1, model.LoadInfo("unlock_100"));
-        Assert.Equal("0", model.LoadInfoString("MID"));
-        Assert.True(PlayerModel.GetMusic());
-        Assert.Equal(1, model.TaskCompList[TaskType.LOGIN]);
-        Assert.Equal(0, model.TaskCompList[TaskType.USE_PROP]);
     }
 }

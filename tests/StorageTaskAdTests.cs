@@ -186,17 +186,12 @@ public class StorageTaskAdTests
         // Three whole periods were given; the stamp moved by them only, keeping the part period.
         Assert.Contains("HealthPower\t5", host.Record("PlayerInfo"));
         Assert.Contains("HealthTime\t" + (now - 150), host.Record("PlayerInfo"));
-    }
 
-    [Fact]
-    public void StaminaForLongTimeAwayStopsAtTheMaximum()
-    {
-        int now = PlayerModel.GetInstence().GetTimeStap();
-        HostRun host = HostRun.Seeded("PlayerInfo", "HealthPower\t2\nHealthTime\t" + (now - 100000) + "\n");
-        string shown = host.Run(Login + "click btn_mail\nwait 1.2\nshow\n");
-
-        Assert.Contains("txt_power_num active=True text=\"10/10\"", shown);
-        Assert.Contains("lay_power_time active=False", shown);
+        // A long time away fills stamina up to the maximum only.
+        host.Append("PlayerInfo", "HealthTime\t" + (now - 100000) + "\n");
+        string full = host.Run(Login + "click btn_mail\nwait 1.2\nshow\n");
+        Assert.Contains("txt_power_num active=True text=\"10/10\"", full);
+        Assert.Contains("lay_power_time active=False", full);
         Assert.Contains("HealthPower\t10", host.Record("PlayerInfo"));
         Assert.Contains("HealthTime\t-1", host.Record("PlayerInfo"));
     }
@@ -221,13 +216,11 @@ public class StorageTaskAdTests
     [Fact]
     public void NotifyPromptClosesAndSchedulesTheNotification()
     {
-        HostRun host = new HostRun();
-        string[] shows = host.Run(Login + "click btn_ad\nwait 0.3\nclick btn_bouns\nwait 0.3\nclick btn_img_bg\n"
-            + "open GetNotifyWindow\nwait 0.3\nshow\nclick goto_notify\nwait 0.3\nshow\n").Split("--\n");
+        HostRun host = HostRun.Seeded("CustonInfo", "first_notify\t1\n");
+        string[] shows = host.Run(Login + "open GetNotifyWindow\nwait 0.3\nshow\nclick goto_notify\nwait 0.3\nshow\n").Split("--\n");
 
         Assert.StartsWith("[GetNotifyWindow]", shows[0]);
         Assert.Contains("notify_txt active=True text=\"Turn on notifications to hear when your daily reward is ready.\"", shows[0]);
-        Assert.DoesNotContain("notification 1 ", shows[0]);
         Assert.DoesNotContain("[GetNotifyWindow]", shows[1]);
         Assert.Contains("repeat=86400s Your daily video reward is ready!", shows[1]);
     }

@@ -20,12 +20,15 @@ public class LoadState
 
 /// <summary>
 /// Objects by prefab name: a made object is named after its prefab and carries the component
-/// Resources/prefabs.txt names for it (`prefab&lt;TAB&gt;ComponentClass`). Returned objects wait,
-/// parked under an inactive pool root, to be handed out again.
+/// Resources/prefabs.txt names for it (`prefab&lt;TAB&gt;ComponentClass[&lt;TAB&gt;UIType]`). Returned
+/// objects wait, parked under an inactive pool root, to be handed out again. Resources/layout.txt
+/// (`prefab&lt;TAB&gt;child[&lt;TAB&gt;x,y,z]`) gives the children a UI prefab holds from the start.
 /// </summary>
 public static class GameObjectManager
 {
     static Dictionary<string, Type> s_components;
+    static Dictionary<string, UIType> s_types = new Dictionary<string, UIType>();
+    static Dictionary<string, List<string[]>> s_layout = new Dictionary<string, List<string[]>>();
     static Dictionary<string, List<GameObject>> s_pool = new Dictionary<string, List<GameObject>>();
     static Dictionary<GameObject, string> s_prefabOf = new Dictionary<GameObject, string>(ReferenceEqualityComparer.Instance);
     static List<KeyValuePair<int, KeyValuePair<string, Action<GameObject>>>> s_async = new List<KeyValuePair<int, KeyValuePair<string, Action<GameObject>>>>();
@@ -39,18 +42,62 @@ public static class GameObjectManager
         if (s_components == null)
         {
             s_components = new Dictionary<string, Type>();
-            string path = Path.Combine(Resources.RootPath, "prefabs.txt");
-            foreach (string raw in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
+            foreach (string[] p in Lines("prefabs.txt"))
             {
-                string[] p = raw.TrimEnd('\r').Split('\t');
                 if (p.Length >= 2 && p[1].Trim() != "")
                 {
                     s_components[p[0]] = FindType(p[1].Trim());
                 }
+                if (p.Length >= 3)
+                {
+                    s_types[p[0]] = (UIType)Enum.Parse(typeof(UIType), p[2].Trim());
+                }
+            }
+            foreach (string[] p in Lines("layout.txt"))
+            {
+                if (!s_layout.ContainsKey(p[0]))
+                {
+                    s_layout[p[0]] = new List<string[]>();
+                }
+                s_layout[p[0]].Add(p);
             }
         }
         Type t;
         return s_components.TryGetValue(prefab, out t) ? t : null;
+    }
+
+    /// <summary>
+    /// The window layer prefabs.txt gives the name; Normal when it gives none.
+    /// </summary>
+    internal static UIType TypeOf(string prefab)
+    {
+        ComponentOf(prefab);
+        UIType t;
+        return s_types.TryGetValue(prefab, out t) ? t : UIType.Normal;
+    }
+
+    /// <summary>
+    /// The layout.txt lines (prefab, child[, x,y,z]) of the prefab's children.
+    /// </summary>
+    internal static List<string[]> LayoutOf(string prefab)
+    {
+        ComponentOf(prefab);
+        List<string[]> l;
+        return s_layout.TryGetValue(prefab, out l) ? l : new List<string[]>();
+    }
+
+    static List<string[]> Lines(string file)
+    {
+        string path = Path.Combine(Resources.RootPath, file);
+        List<string[]> lines = new List<string[]>();
+        foreach (string raw in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
+        {
+            if (raw.Trim() != "")
+            {
+                lines.Add(raw.TrimEnd('\r').Split('\t'));
+            }
+        }
+        return lines;
     }
 
     internal static Type FindType(string name)
@@ -177,14 +224,13 @@ public static class GameObjectManager
 }
 
 /// <summary>
-/// No sound device: keeps what music and looping sounds play, and at what volume.
+/// No sound device: keeps what music plays, and at what volume; logs each sound.
 /// </summary>
 public static class AudioManager
 {
     public static float s_MusicVolume = 1f;
     public static float s_SoundVolume = 1f;
     public static string s_Music;
-    public static Dictionary<string, float> s_LoopSounds = new Dictionary<string, float>();
 
     public static void PlayMusic2D(string name, bool isLoop)
     {
@@ -194,15 +240,10 @@ public static class AudioManager
 
     public static void PlaySound2D(string name, float volume = 1f, bool isLoop = false)
     {
-        if (isLoop)
-        {
-            s_LoopSounds[name] = volume * s_SoundVolume;
-        }
         Debug.Log("[Audio] sound " + name);
     }
 
     public static void StopSound2D(string name)
     {
-        s_LoopSounds.Remove(name);
     }
 }

@@ -56,19 +56,14 @@ public static class SystemInfoTool
 }
 
 /// <summary>
-/// Device stand-in: records each vibration it would play.
+/// Device stand-in: no vibrator here.
 /// </summary>
 public static class VibrateTool
 {
     public static bool isonvibrate = true;
-    public static List<long> s_Played = new List<long>();
 
     public static void Play(long milliseconds)
     {
-        if (isonvibrate)
-        {
-            s_Played.Add(milliseconds);
-        }
     }
 }
 

@@ -55,19 +55,7 @@ public class UIBase : MonoBehaviour
         GameObject go;
         if (!m_objects.TryGetValue(name, out go) || go == null)
         {
-            go = FindChild(transform, name);
-            if (go == null)
-            {
-                go = new GameObject(name);
-                go.SetActive(false);
-                go.transform.SetParent(transform, false);
-                Type t = GameObjectManager.ComponentOf(name);
-                if (t != null && !typeof(UIBase).IsAssignableFrom(t))
-                {
-                    go.AddComponent(t);
-                }
-                go.SetActive(true);
-            }
+            go = FindChild(transform, name) ?? MakeChild(name);
             m_objects[name] = go;
             if (!m_touched.Contains(name))
             {
@@ -75,6 +63,36 @@ public class UIBase : MonoBehaviour
             }
         }
         return go;
+    }
+
+    GameObject MakeChild(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(transform, false);
+        Type t = GameObjectManager.ComponentOf(name);
+        if (t != null && !typeof(UIBase).IsAssignableFrom(t))
+        {
+            go.AddComponent(t);
+        }
+        go.SetActive(true);
+        return go;
+    }
+
+    /// <summary>
+    /// Makes the children that layout.txt gives this UI's prefab, at their positions, where it does
+    /// not hold them yet.
+    /// </summary>
+    internal void Lay()
+    {
+        foreach (string[] c in GameObjectManager.LayoutOf(UIName))
+        {
+            if (FindChild(transform, c[1]) == null)
+            {
+                string[] v = (c.Length > 2 ? c[2] : "0,0,0").Split(',');
+                MakeChild(c[1]).transform.localPosition = new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), float.Parse(v[2], CultureInfo.InvariantCulture));
+            }
+        }
     }
 
     static GameObject FindChild(Transform t, string name)
@@ -261,6 +279,7 @@ public class UIBase : MonoBehaviour
         ui.UIName = itemName;
         ui.m_UIID = -1;
         ui.m_listeners.Clear();
+        ui.Lay();
         m_items.Add(ui);
         return ui;
     }
@@ -448,7 +467,18 @@ public class UIWindowBase : UIBase
 }
 
 /// <summary>
-/// Open windows under one UI root, most recently opened or shown on top.
+/// A window's layer: a window is above every window of an earlier layer, whenever either opened.
+/// </summary>
+public enum UIType
+{
+    Normal,
+    PopUp,
+    Top,
+}
+
+/// <summary>
+/// Open windows under one UI root, each in the layer of its type; within a layer the most recently
+/// opened or shown on top.
 /// </summary>
 public static class UIManager
 {
@@ -476,6 +506,8 @@ public static class UIManager
             {
                 GameObject go = new GameObject("UICamera");
                 go.transform.SetParent(Root.transform, false);
+                // Back from the UI plane by the distance at which one UI unit is one screen pixel.
+                go.transform.localPosition = new Vector3(0, 0, (float)(-960 / Math.Tan(Math.PI / 6)));
                 s_camera = go.AddComponent<Camera>();
             }
             return s_camera;
@@ -493,12 +525,26 @@ public static class UIManager
         go.transform.SetParent(Root.transform, false);
         T window = go.AddComponent<T>();
         window.UIName = typeof(T).Name;
+        window.Lay();
         go.SetActive(true);
-        s_windows.Add(window);
+        Place(window);
         window.OnInit();
         window.OnOpen();
         window.StartCoroutine(window.EnterAnim(AnimDone, null));
         return window;
+    }
+
+    /// <summary>
+    /// On top of its layer: above every open window of the same or an earlier layer.
+    /// </summary>
+    static void Place(UIWindowBase window)
+    {
+        int i = s_windows.Count;
+        while (i > 0 && GameObjectManager.TypeOf(s_windows[i - 1].UIName) > GameObjectManager.TypeOf(window.UIName))
+        {
+            i--;
+        }
+        s_windows.Insert(i, window);
     }
 
     static void AnimDone(UIWindowBase window, UICallBack callBack, params object[] objs)
@@ -563,7 +609,7 @@ public static class UIManager
     {
         if (s_windows.Remove(window))
         {
-            s_windows.Add(window);
+            Place(window);
             window.gameObject.SetActive(true);
             window.OnRefresh();
         }
@@ -607,21 +653,29 @@ public static class UIManager
     public static bool HostText(string name, string value)
     {
         List<UIWindowBase> open = GetOpenWindows();
-        foreach (UIWindowBase w in open)
+        UIBase owner = HostOwner(name) ?? (open.Count > 0 ? open[0] : null);
+        if (owner == null)
+        {
+            return false;
+        }
+        owner.GetText(name).text = value;
+        return true;
+    }
+
+    /// <summary>
+    /// The top window (or one of its items) that has child name, or null.
+    /// </summary>
+    public static UIBase HostOwner(string name)
+    {
+        foreach (UIWindowBase w in GetOpenWindows())
         {
             UIBase owner = w.FindOwner(name);
             if (owner != null)
             {
-                owner.GetText(name).text = value;
-                return true;
+                return owner;
             }
         }
-        if (open.Count == 0)
-        {
-            return false;
-        }
-        open[0].GetText(name).text = value;
-        return true;
+        return null;
     }
 
     public static string Describe()

@@ -6,16 +6,10 @@ public class LocalNotification
 {
     public class Action
     {
-        public string Identifier;
-        public string Title;
-        public MonoBehaviour Handler;
         public bool Foreground = true;
 
         public Action(string identifier, string title, MonoBehaviour handler)
         {
-            Identifier = identifier;
-            Title = title;
-            Handler = handler;
         }
     }
 
@@ -24,7 +18,6 @@ public class LocalNotification
         public int id;
         public long delayMs;
         public long repeatMs;
-        public string title;
         public string message;
     }
 
@@ -33,13 +26,13 @@ public class LocalNotification
     public static void SendNotification(int id, long delayMs, string title, string message, Color32 bgColor,
         bool sound, bool vibrate, bool lights, string bigIcon, string soundName, string channel, params Action[] actions)
     {
-        Schedule(id, delayMs, 0, title, message);
+        Schedule(id, delayMs, 0, message);
     }
 
     public static void SendRepeatingNotification(int id, long delayMs, long timeoutMs, string title, string message, Color32 bgColor,
         bool sound, bool vibrate, bool lights, string bigIcon, string soundName, string channel, params Action[] actions)
     {
-        Schedule(id, delayMs, timeoutMs, title, message);
+        Schedule(id, delayMs, timeoutMs, message);
     }
 
     public static void ClearNotifications()
@@ -47,9 +40,9 @@ public class LocalNotification
         scheduled.Clear();
     }
 
-    static void Schedule(int id, long delayMs, long repeatMs, string title, string message)
+    static void Schedule(int id, long delayMs, long repeatMs, string message)
     {
         scheduled.RemoveAll(n => n.id == id);
-        scheduled.Add(new Scheduled { id = id, delayMs = delayMs, repeatMs = repeatMs, title = title, message = message });
+        scheduled.Add(new Scheduled { id = id, delayMs = delayMs, repeatMs = repeatMs, message = message });
     }
 }

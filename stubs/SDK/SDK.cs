@@ -15,15 +15,11 @@ public class SDK
         Timer.DelayCallBack(0.001f, (object[] o) => callback(true));
     }
 
-    public static bool bannerShown;
-
     public static void showBanner()
     {
-        bannerShown = true;
     }
 
     public static void hideBanner()
     {
-        bannerShown = false;
     }
 }

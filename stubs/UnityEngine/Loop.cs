@@ -21,7 +21,7 @@ namespace UnityEngine
             FrameCount++;
             Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;
-            Time.deltaTime = dt * Time.timeScale;
+            Time.deltaTime = dt;
             Time.time += Time.deltaTime;
             Input.BeginFrame();
             FlushDestroys();
@@ -159,22 +159,11 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_Seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            m_Seconds = seconds;
-        }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
         private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
-        private float m_WakeTime;
         private int m_Frame;
         internal bool m_Done;
 
@@ -189,10 +178,6 @@ namespace UnityEngine
             if (m_Frame >= EngineLoop.FrameCount)
             {
                 return false;
-            }
-            if (m_Wait is WaitForSeconds)
-            {
-                return Time.time >= m_WakeTime;
             }
             if (m_Wait is Coroutine inner)
             {
@@ -234,10 +219,6 @@ namespace UnityEngine
                 }
                 m_Wait = top.Current;
                 m_Frame = EngineLoop.FrameCount;
-                if (m_Wait is WaitForSeconds w)
-                {
-                    m_WakeTime = Time.time + w.m_Seconds;
-                }
                 return;
             }
             m_Done = true;
@@ -250,7 +231,6 @@ namespace UnityEngine
         public static float time;
         public static float unscaledDeltaTime;
         public static float unscaledTime;
-        public static float timeScale = 1f;
 
         // Real time in the engine is the loop's unscaled clock here.
         public static float realtimeSinceStartup
@@ -261,7 +241,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Space = 32,
         A = 97,
         D = 100,
@@ -306,17 +285,25 @@ namespace UnityEngine
             s_Up.Clear();
         }
 
-        // No pointer device here: no touches, no mouse buttons, the mouse stays at the origin.
+        private static Touch[] s_Touches = new Touch[0];
+
+        // The host puts touches on the screen at these positions (none lifts them).
+        public static void SetTouches(params Vector2[] positions)
+        {
+            s_Touches = Array.ConvertAll(positions, p => new Touch { position = p });
+        }
+
         public static int touchCount
         {
-            get { return 0; }
+            get { return s_Touches.Length; }
         }
 
         public static Touch[] touches
         {
-            get { return new Touch[0]; }
+            get { return s_Touches; }
         }
 
+        // No mouse here: no mouse buttons, the mouse stays at the origin.
         public static Vector3 mousePosition
         {
             get { return Vector3.zero; }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: value types Vector2, Vector3, Quaternion, Color, Color32, Mathf, ColorUtility.
+// Stand-in for the Unity engine: value types Vector2, Vector3, Color, Color32, Mathf, ColorUtility.
 using System;
 using System.Globalization;
 
@@ -135,10 +135,6 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b) : this(r, g, b, 1f)
-        {
-        }
-
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 
         public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
@@ -157,16 +153,6 @@ namespace UnityEngine
             this.g = g;
             this.b = b;
             this.a = a;
-        }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        private static byte ToByte(float f)
-        {
-            return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
         }
     }
 

@@ -116,18 +116,24 @@ namespace UnityEngine
     {
     }
 
+    public class TextAsset : Object
+    {
+        public string text;
+    }
+
     public static class Resources
     {
         public static string RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        // Art is not shipped: a Sprite (or plain Object) request gives a blank sprite carrying the name.
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
+        // A TextAsset is the text of Resources/path.txt (null when absent). Art is not shipped: a
+        // Sprite (or plain Object) request gives a blank sprite carrying the name.
         public static Object Load(string path, Type type)
         {
+            if (type == typeof(TextAsset))
+            {
+                string file = Path.Combine(RootPath, path + ".txt");
+                return File.Exists(file) ? new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) } : null;
+            }
             if (type != typeof(Sprite) && type != typeof(Object))
             {
                 return null;
