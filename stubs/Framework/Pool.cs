@@ -35,9 +35,9 @@ public static class GameObjectManager
     static GameObject s_root;
 
     /// <summary>
-    /// The component class prefabs.txt gives the name, or null.
+    /// Reads prefabs.txt and layout.txt once.
     /// </summary>
-    internal static Type ComponentOf(string prefab)
+    static void Load()
     {
         if (s_components == null)
         {
@@ -62,6 +62,14 @@ public static class GameObjectManager
                 s_layout[p[0]].Add(p);
             }
         }
+    }
+
+    /// <summary>
+    /// The component class prefabs.txt gives the name, or null.
+    /// </summary>
+    internal static Type ComponentOf(string prefab)
+    {
+        Load();
         Type t;
         return s_components.TryGetValue(prefab, out t) ? t : null;
     }
@@ -71,7 +79,7 @@ public static class GameObjectManager
     /// </summary>
     internal static UIType TypeOf(string prefab)
     {
-        ComponentOf(prefab);
+        Load();
         UIType t;
         return s_types.TryGetValue(prefab, out t) ? t : UIType.Normal;
     }
@@ -81,7 +89,7 @@ public static class GameObjectManager
     /// </summary>
     internal static List<string[]> LayoutOf(string prefab)
     {
-        ComponentOf(prefab);
+        Load();
         List<string[]> l;
         return s_layout.TryGetValue(prefab, out l) ? l : new List<string[]>();
     }
