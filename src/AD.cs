@@ -584,6 +584,7 @@ public class AD
             return;
         }
 
+        GetSceneID(ad_id);
         if (!AD_LOAD_OK(now_play_ad_scene))
         {
             Debug.Log("=====Could NOT ShowAd 2 " + now_play_ad_scene);
@@ -611,7 +612,6 @@ public class AD
 
 
 
-            GetSceneID(ad_id);
             is_play_ad = true;
             now_ADFun = playok;
             PlayYomodAD();
@@ -881,6 +881,7 @@ public class AD
         if (g != null)
         {
             int t = g.GetInt("ad_play");
+            isInterstitial = true;
 
             SDK.playScreenAd(t,(b)=>{
                 if(b){

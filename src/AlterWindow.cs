@@ -61,6 +61,7 @@ public class AlterWindow : UIWindowBase
         {
             te = Timer.DelayCallBack(time,(param) =>
             {
+                te = null;
                 Btn_cancel(null);
             });
         }

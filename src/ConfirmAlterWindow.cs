@@ -23,10 +23,10 @@ public class ConfirmAlterWindow : UIWindowBase
 
     private void Btn_add(InputUIOnClickEvent inputEvent)
     {
-        // A limit of -1 means no cap. Otherwise the count is held at the limit.
+        // A limit of -1 means no cap. Otherwise the count is held at the limit, and never below 1.
         if (currnum >= limit&&limit!=-1)
         {
-            currnum = limit;
+            currnum = Math.Max(limit, 1);
         }
         else
         {

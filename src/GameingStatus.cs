@@ -178,12 +178,10 @@ public class GameingStatus : IApplicationStatus
     
     public void Next_lv(object[] args)
     {
-        // curr_lv is incremented even when no further level exists, so it can point past the last
-        // map while the state stays put.
-        curr_lv++;
         int num=LevelInfo.GetAllMapNum("allNormalMapInfo");
-        if (num >= curr_lv)
+        if (num > curr_lv)
         {
+            curr_lv++;
             ApplicationStatusManager.EnterStatus<GameingStatus>();
         }
 

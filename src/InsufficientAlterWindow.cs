@@ -112,7 +112,7 @@ public class InsufficientAlterWindow : UIWindowBase
         SetActive("lay_no_pow", false);
         SetActive("lab", false);
         Debug.Log("==Setcontent>"+itemid);
-        // Ids that do not set localadid keep 0, which leaves the video button inert.
+        // Ids that do not set localadid keep 0, which hides the video button.
         int localadid= 0;
         switch (itemid)
         {
@@ -165,8 +165,8 @@ public class InsufficientAlterWindow : UIWindowBase
         this.adid = localadid;
 
         deci= deci.Replace("\\n", "\n");
-        // "3597" and "9102" always show the buy button. Other ids show the video button only if a
-        // video can play right now.
+        // "3597" and "9102" always show the buy button. Other ids show the video button only if
+        // they have a video (adid) and a video can play right now.
         if (_itemid == "3597" || _itemid == "9102")
         {
             SetActive("btn_time", false);
@@ -174,7 +174,7 @@ public class InsufficientAlterWindow : UIWindowBase
         }
         else
         {
-            if (AD.CanPlayVideo())
+            if (adid != 0 && AD.CanPlayVideo())
             {
                 SetActive("btn_time", true);
                 SetActive("btn_buy", false);

@@ -137,13 +137,19 @@ public class LoadingWindow : UIWindowBase
         _isclose = isclose;
         p = 0;
         lsres = res;
-        // Reads res.Count before the null check, so a null list throws here; an empty list fails
-        // at res[0].
-        reslen = res.Count;
+        // A null or empty list has nothing to load, so loading is done at once.
+        reslen = res == null ? 0 : res.Count;
         gols = new List<GameObject>();
-        if (lsres != null)
+        if (reslen > 0)
         {
             doloading(res[p]);
+        }
+        else
+        {
+            LoadState loadState = new LoadState();
+            loadState.progress = 1;
+            loadState.isDone = true;
+            Progressing(loadState);
         }
 
     }

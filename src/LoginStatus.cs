@@ -24,9 +24,8 @@ public class LoginStatus : IApplicationStatus
 
         string name = id == "MID|0" ? gc : id;
         OpenLoginWindow();
-        // Skips sign-in only when both ids are stored; on failure "0" is dispatched as the login
-        // name.
-        if (id != "MID|0" && gc != "GameCenter|0")
+        // Skips sign-in when either id is stored; on failure "0" is dispatched as the login name.
+        if (id != "MID|0" || gc != "GameCenter|0")
         {
             Debug.Log(string.Format("===login:>{0}", name));
             GlobalEvent.DispatchEvent(EnumEvents.Login.Logining, new object[] { name });

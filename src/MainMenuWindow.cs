@@ -24,7 +24,7 @@ public class MainMenuWindow : UIWindowBase {
         }
         else
         {
-            lv = int.Parse(GetText("txt_lv").text);
+            if (!int.TryParse(tst, out lv)) return;
         }
         ApplicationStatusManager.GetStatus<MainMenuStatus>().StartGame(lv);
     }

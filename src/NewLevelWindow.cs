@@ -22,6 +22,7 @@ public class NewLevelWindow : UIWindowBase
         GlobalEvent.RemoveEvent(PlayerModel.ModelEvents.Sign, UpdateRedPoint);
         GlobalEvent.RemoveEvent(PlayerModel.ModelEvents.levelup, UpdateRedPoint);
         GlobalEvent.RemoveEvent(EnumEvents.AD.ADComplete, UpdateRedPoint);
+        GlobalEvent.RemoveEvent(EnumEvents.GAME.stage_clear_up, AdButtonCheck);
 
         CleanItem();
         shopbar.Close();
@@ -112,12 +113,8 @@ public class NewLevelWindow : UIWindowBase
     public GameObject GetLvItem(int lv)
     {
         GameObject item = null;
-        int page = lv / pagenum;
-        int idx = (lv - 1) % pagenum; int all = LevelInfo.GetAllMapNum("allNormalMapInfo");
-        if (all == lv)
-        {
-            page--;
-        }
+        int page = (lv - 1) / pagenum;
+        int idx = (lv - 1) % pagenum;
         var newlevel = all_items[page];
 
         item = newlevel.GetGameObject("btn_item_0" + idx);
@@ -259,10 +256,6 @@ public class NewLevelWindow : UIWindowBase
         lv = Mathf.Min(all, lv);
         int page = (lv-1) / pagenum;
         int idx = (lv-1) % pagenum;
-        if (all == lv)
-        {
-            page--;
-        }
         if (lv <= 5) return;
         
         Vector2 locc = GetLvPos(page,idx);

@@ -39,7 +39,7 @@ public class NewLevel_item : UIBase
             string star1 = string.Format("img_star_01_0{0}", i);
             string star2 = string.Format("img_star_02_0{0}", i);
             string eff_selected= string.Format("eff_selecte_0{0}", i);
-            string video = string.Format("img_video_0{0}", 0);
+            string video = string.Format("img_video_0{0}", i);
 
             //初始化item位置
             all_item_pos.Add(i, GetRectTransform(pop_name).anchoredPosition);

@@ -2,10 +2,10 @@ using UnityEngine;
 using System;
 public class NotificationInterface : MonoBehaviour {
 	/// <summary>
-	/// The instance is made with new instead of through a GameObject, so it has no scene object of
-	/// its own.
+	/// Made on first use on a GameObject of its own, so it can stand as the notification click
+	/// handler.
 	/// </summary>
-	static readonly NotificationInterface _inst = new NotificationInterface();
+	static NotificationInterface _inst;
 	// Use this for initialization
 	void Start () {
 	}
@@ -19,7 +19,7 @@ public class NotificationInterface : MonoBehaviour {
     public static NotificationInterface GetInstence()
 
     {
-
+        if (_inst == null) _inst = new GameObject("NotificationInterface").AddComponent<NotificationInterface>();
         return _inst;
 
     }

@@ -148,8 +148,8 @@ public class PlayerControlWindow : UIWindowBase
         }
         else
         {
-            // The game is unpaused while the purchase flow runs, and every outcome callback pauses
-            // it again.
+            // set_pause(false) pauses the game while the purchase flow runs, and every outcome
+            // callback resumes it with set_pause(true).
             Game.GetInstence().set_pause(false);
             PlayerModel.GetInstence().Buy(fight_item_shop_list[click_index] ,
                 bfok: delegate(string _shopid , PlayerModel.MoneyType _mt, int xnum)
@@ -625,9 +625,10 @@ public class PlayerControlWindow : UIWindowBase
                 key_count += 1;
             }
             InputUILongPressEvent e = new InputUILongPressEvent();
-            // With two or more keys held, only press and release edges are sent, so the last key
-            // pressed wins. A single key sends PressDown every frame.
-            if (key_count > 1)
+            // With two or more keys held, or none (the frame the last key is let go), only press
+            // and release edges are sent, so the last key pressed wins. A single key sends
+            // PressDown every frame.
+            if (key_count != 1)
             {
                 if (Input.GetKeyDown(KeyCode.W))
                 {

@@ -673,7 +673,7 @@ public class PlayerModel
     }
 
     /// <summary>
-    /// Linear search over the shop rows by item_id.
+    /// Linear search over the shop rows by item_id; null when no row has it.
     /// </summary>
     public SingleData UseItemIDGetShopItem(string id)
     {
@@ -687,10 +687,10 @@ public class PlayerModel
             string itemid = sd.GetString("item_id");
             if ( id == itemid )
             {
-                break;
+                return sd;
             }
         }
-        return sd;
+        return null;
     }
 
     public delegate bool MFilterFun(int page);
@@ -1586,6 +1586,7 @@ public class PlayerModel
             else
             {
                 Debug.Log(string.Format("====>Not Creat model:{0}", sgd.GetString("prefab")));
+                return null;
             }
             so = pl.GetComponent<SceneObject>();
             if ( so == null )

@@ -41,7 +41,7 @@ public class Popblood : UIBase {
 		// Overwritten just below when the HTML colour parses; stays as the fallback if parsing
 		// fails.
 		Color _tempcolor = new Color(166f/255, 12f/255, 12f/255, 0);
-        ColorUtility.TryParseHtmlString("#FF800000", out _tempcolor);
+        ColorUtility.TryParseHtmlString(color, out _tempcolor);
         GetTextMesh("Popblood").color = _tempcolor;
         SetMeshText("Popblood", str);
         this.transform.gameObject.SetActive(true);

@@ -21,10 +21,9 @@ public class Super_info : UIBase
         var xcam = BuildWorld.GetInstence().GetCameras();
         if(xcam == null)
         {
-            // With no camera the object is still returned to the pool, and the method reports 0.7
-            // s.
+            // With no camera the object is still returned to the pool after the same 1.0 s.
             GameObjectManager.DestroyGameObjectByPool(gameObject, hidetime + waittime);
-            return 0.7f;
+            return hidetime + waittime;
         }
 
         if(xcam != null)

@@ -27,8 +27,9 @@ public class TestWindow : UIWindowBase
             return;
         }
 
-        // Throws on any text that is not an integer.
-        int slvl = int.Parse(txtlvl);
+        // Text that is not an integer starts nothing.
+        int slvl;
+        if (!int.TryParse(txtlvl, out slvl)) return;
         Debug.Log(string.Format("==>{0}", slvl));
         ApplicationStatusManager.GetStatus<MainMenuStatus>().StartGame(slvl);
     }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -255,8 +256,9 @@ public class LevelInfoShopTests
 
 /// <summary>
 /// Alerts no path from the start reaches: AlterWindow's "[time]" countdown (no caller passes a back
-/// time) and the diamond revive offer (shown only while no video can play). An idle state stands in
-/// for the game's states so the application object runs the timers.
+/// time), the diamond revive offer (shown only while no video can play) and the quantity dialog of
+/// a row bought out today (the shop refuses it first). An idle state stands in for the game's
+/// states so the application object runs the timers.
 /// </summary>
 [Collection("in-process")]
 public class AlertRuleTests : IDisposable
@@ -309,10 +311,15 @@ public class AlertRuleTests : IDisposable
         Assert.Null(UIManager.GetUI<AlterWindow>());
     }
 
-    [Fact]
-    public void DiamondReviveOfferShowsItsPriceWhenNoVideoCanPlay()
+    /// <summary>
+    /// The offer has no video of its own, so it shows its buy button whether or not a video can play.
+    /// </summary>
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void DiamondReviveOfferShowsItsPriceAndBuyButton(bool videoPlaying)
     {
-        AD.isVideoPlaying = true;
+        AD.isVideoPlaying = videoPlaying;
         try
         {
             AlterManager.GetInstence().InsufficientAlter("gameing");
@@ -328,5 +335,17 @@ public class AlertRuleTests : IDisposable
             AD.isVideoPlaying = false;
             UIManager.CloseUIWindow<InsufficientAlterWindow>();
         }
+    }
+
+    [Fact]
+    public void QuantityDialogHandsOnAtLeastOneWhenTodaysLimitIsUsedUp()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N")));
+        ShopModel.SetBuyItemCountFromDay("13", 3);
+        int chosen = 0;
+        AlterManager.GetInstence().ConfirmAlter(string.Empty, "13", n => chosen = n);
+        UIManager.HostClick("btn_add", null);
+        UIManager.HostClick("btn_ok", null);
+        Assert.Equal(1, chosen);
     }
 }

@@ -6,7 +6,7 @@ using Xunit;
 public class LoginTests
 {
     [Fact]
-    public void LoginThenMenuThenRestartKeepsRecords()
+    public void LoginThenMenuThenRestartLogsInWithTheStoredMid()
     {
         HostRun host = new HostRun();
         string output = host.Run("show\nclick btn_login\nwait 3\nshow\nclick btn_news\n");
@@ -30,8 +30,9 @@ public class LoginTests
         Assert.Contains("[Umeng] event deviceinfo", host.Log);
         Assert.Contains("[Audio] sound Snd_0003", host.Log);
 
-        string again = host.Run("show\n");
-        Assert.Contains("[LoginWindow]", again);
         Assert.Contains("MID\t", host.Record("CustonInfo"));
+        string again = host.Run("wait 3\nshow\n");
+        Assert.DoesNotContain("[LoginWindow]", again);
+        Assert.Contains("[NewLevelWindow]", again);
     }
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Rules of the first commit's own code that login and the menu rest on, run in this process.
+/// Rules of the first commit's own code that login, the menu and level info rest on, run in this
+/// process.
 /// </summary>
 [Collection("in-process")]
 public class ModelRuleTests
@@ -26,5 +27,21 @@ public class ModelRuleTests
         CultureInfo.CurrentUICulture = new CultureInfo("en-US");
         ApplicationManager.Instance.isAutoLan = true;
         Assert.Equal("Not enough cookies!\\nGet more cookies now?", CfgData.GetLanString("7"));
+    }
+
+    [Fact]
+    public void ShopRowOfAnItemIsItsOwnOrNone()
+    {
+        Assert.Equal("30", PlayerModel.GetInstence().UseItemIDGetShopItem("3501").GetString("id"));
+        Assert.Null(PlayerModel.GetInstence().UseItemIDGetShopItem("3600"));
+    }
+
+    [Fact]
+    public void LoadingWithNothingToLoadEndsAtOnce()
+    {
+        bool done = false;
+        LoadManager.GetInstance().ShowLoading(null, () => done = true);
+        Assert.True(done);
+        Assert.Null(UIManager.GetUI<LoadingWindow>());
     }
 }
