@@ -586,7 +586,7 @@ public class PlayerControlWindow : UIWindowBase
     }
 
     /// <summary>
-    /// Set on Space but never read in the shown code.
+    /// Set on Space but never read.
     /// </summary>
     float space_cd;
     void Update()

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Issue E: the tutorial guide, from the start on a new save.
+/// The tutorial guide, from the start on a new save.
 /// </summary>
 public class GuideTests
 {

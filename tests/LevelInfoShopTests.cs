@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue C: level info and boosters, the shop, chapter boxes, alerts and the test window, from the
+/// Level info and boosters, the shop, chapter boxes, alerts and the test window, from the
 /// start; saves are seeded with record files where a test needs currency, stars or no stamina.
 /// </summary>
 public class LevelInfoShopTests

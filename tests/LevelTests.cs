@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Issue B: play a level from the start (host): win, lose and revive, pause, and the rules they rest on.
+/// Play a level from the start (host): win, lose and revive, pause, and the rules they rest on.
 /// Monsters wander by a generator seeded with the level id and the host steps fixed frames, so the
 /// scripts below meet them at known cells.
 /// </summary>
@@ -243,7 +243,7 @@ public class LevelTests
 }
 
 /// <summary>
-/// Issue B rules run in this process, where nothing is left behind.
+/// Level rules run in this process, where nothing is left behind.
 /// </summary>
 [Collection("in-process")]
 public class LevelRuleTests

@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// Issue A: log in and reach the main menu, from the start on a new save.
+/// Log in and reach the main menu, from the start on a new save.
 /// </summary>
 public class LoginTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Rules of the first commit's own code that login, the menu and level info rest on, run in this
+/// Rules of the game's own code that login, the menu and level info rest on, run in this
 /// process.
 /// </summary>
 [Collection("in-process")]

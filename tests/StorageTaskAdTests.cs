@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Issue D: storage and hero upgrades, the hero trial offer, daily tasks, the ad sign-in chain,
+/// Storage and hero upgrades, the hero trial offer, daily tasks, the ad sign-in chain,
 /// stamina, and the calendar, chest and notify windows, from the start; saves are seeded with
 /// record files where a test needs items, progress or time away.
 /// </summary>
