@@ -136,14 +136,6 @@ public class AD
         return _inst;
      }
 
-    private static ADFun cw;
-
-
-    private static Action<bool> cx;
-
-
-    private static Action<bool> cy;
-
     /// <summary>
     /// 播放Yomob广告
     /// </summary>
@@ -166,9 +158,7 @@ public class AD
 
     void InitYomob()
     {
-        string sz_appid = string.Empty;
-
-        sz_appid = "YOUR_YOMOB_APP_ID";
+        string sz_appid = "YOUR_YOMOB_APP_ID";
     }
 
     public void OnAdShowSuccess(string ret)
@@ -219,7 +209,7 @@ public class AD
 
             if (now_ADFun != null)
             {
-                if (now_play_ad_type_try == 1)
+                if (now_play_ad_type_try == (int)EnumEvents.AD_TYPE.SIGN)
                 {
                     // For type 1, the first rewarded close ever only sets first_notify, and the
                     // callback is skipped. From then on it runs every time.
@@ -334,22 +324,22 @@ public class AD
                 PlayerModel.GetInstence().SaveInfoString("AD_DAY_" + _keys[i], System.DateTime.Now.ToString("d"));
 
                 //视频次数
-                ad_count.Add((_keys[i]).ToString(), PlayerModel.GetInstence().SignData().GetLineFromKey(_keys[i]).GetInt(Enum_DataItem.times.ToString()));
+                ad_count.Add(_keys[i], PlayerModel.GetInstence().SignData().GetLineFromKey(_keys[i]).GetInt(Enum_DataItem.times.ToString()));
 
 
-                PlayerModel.GetInstence().SaveInfo("AD_COUNT_" + _keys[i], ad_count[(_keys[i]).ToString()]);
+                PlayerModel.GetInstence().SaveInfo("AD_COUNT_" + _keys[i], ad_count[_keys[i]]);
 
                 //视频冷却
-                 ad_cd.Add((_keys[i]).ToString(), 0);
+                 ad_cd.Add(_keys[i], 0);
                 
-                PlayerModel.GetInstence().SaveInfo("AD_CD_" + _keys[i], ad_cd[(_keys[i]).ToString()]);
+                PlayerModel.GetInstence().SaveInfo("AD_CD_" + _keys[i], ad_cd[_keys[i]]);
             }
             else//如果时间是在当前则直接读取存档
             {
                 //如果时间是在当日，那么读存档
-                ad_count.Add((_keys[i]).ToString(), PlayerModel.GetInstence().LoadInfo("AD_COUNT_" + _keys[i]));
+                ad_count.Add(_keys[i], PlayerModel.GetInstence().LoadInfo("AD_COUNT_" + _keys[i]));
 
-                ad_cd.Add((_keys[i]).ToString(), PlayerModel.GetInstence().LoadInfo("AD_CD_" + _keys[i]));
+                ad_cd.Add(_keys[i], PlayerModel.GetInstence().LoadInfo("AD_CD_" + _keys[i]));
 
             }
         }
@@ -650,7 +640,7 @@ public class AD
 
         // Type 1 is the seven-day sign-in chain: ids 1..7 advance one per reward, and after 7 the
         // next id is 1 again.
-        if (ad_type == 1)
+        if (ad_type == (int)EnumEvents.AD_TYPE.SIGN)
         {
 
             //超出天数重置
@@ -793,21 +783,19 @@ public class AD
         isVideoPlaying = true;
         AType = type;
 
-        DataTable sing = PlayerModel.GetInstence().SignData();
-
-        SingleData g = sing.GetLineFromKey(id);
+        SingleData ad_line = PlayerModel.GetInstence().SignData().GetLineFromKey(id);
 
         Debug.LogError("===PlayVideo>" + id);
-        if (g != null)
+        if (ad_line != null)
         {
-            int t = g.GetInt("ad_play");
+            int ad_play = ad_line.GetInt("ad_play");
             
-            SDK.playVideoAd(t,(b)=> {
+            SDK.playVideoAd(ad_play,(ok)=> {
 
-                Debug.LogError("===PlayVideo>"+b);
+                Debug.LogError("===PlayVideo>"+ok);
 
 
-                if(b){
+                if(ok){
                     VideoPlayComplete();
 
                 }else{
@@ -823,9 +811,7 @@ public class AD
 
     public static bool CanPlayVideo()
     {
-        bool can = true;
-
-        return can && !isVideoPlaying;
+        return !isVideoPlaying;
 
     }
 
@@ -854,9 +840,7 @@ public class AD
 
 
     public static bool CanPlayInterstitial() {
-        bool can = true;
-
-        return can && !isInterstitial;
+        return !isInterstitial;
     }
 
     public static void PlayInterstitial(int id, EnumEvents.AD type)
@@ -874,17 +858,15 @@ public class AD
         AType = type;
         currADid = id;
 
-        DataTable sing = PlayerModel.GetInstence().SignData();
+        SingleData ad_line = PlayerModel.GetInstence().SignData().GetLineFromKey(id);
 
-        SingleData g = sing.GetLineFromKey(id);
-
-        if (g != null)
+        if (ad_line != null)
         {
-            int t = g.GetInt("ad_play");
+            int ad_play = ad_line.GetInt("ad_play");
             isInterstitial = true;
 
-            SDK.playScreenAd(t,(b)=>{
-                if(b){
+            SDK.playScreenAd(ad_play,(ok)=>{
+                if(ok){
                 InterstitialComplete();
 
                 }

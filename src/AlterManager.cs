@@ -58,14 +58,14 @@ public class AlterManager
     /// </summary>
     public void AwardAlter(List<Game.Boxdata> gb,Action callback=null)
     {
-        int l = gb.Count;
-        string[] ids = new string[l];
-        string[] nums = new string[l];
-        for (int i = 0; i < l; i++)
+        int count = gb.Count;
+        string[] ids = new string[count];
+        string[] nums = new string[count];
+        for (int i = 0; i < count; i++)
         {
-            Game.Boxdata sd = gb[i];
-            ids[i] = sd.cfgid;
-            nums[i] = sd.num.ToString();
+            Game.Boxdata box = gb[i];
+            ids[i] = box.cfgid;
+            nums[i] = box.num.ToString();
         }
         AlterAwardWindow alter = UIManager.OpenUIWindow<AlterAwardWindow>();
         alter.SetContent(0, callback, ids, nums);

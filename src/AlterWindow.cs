@@ -9,15 +9,15 @@ public class AlterWindow : UIWindowBase
     Action _cancel;
     TimerEvent te;
     public float _backtime;
-    TimerEvent clocktime;
+    TimerEvent clock_timer;
     string _timestr = "AlterTimeClock";
     string _content = string.Empty;
     public override void OnClose()
     {
-        if (clocktime != null)
+        if (clock_timer != null)
         {
-            Timer.DestroyTimer(clocktime);
-            clocktime = null;
+            Timer.DestroyTimer(clock_timer);
+            clock_timer = null;
         }
     }
 
@@ -55,7 +55,7 @@ public class AlterWindow : UIWindowBase
             float sec = _backtime % 60;
             SetText("txt_content", _content.Replace("[time]", string.Format("{0:00}:{1:00}",minute,sec)));
             // Runs every second until BackClock stops it at zero.
-            clocktime = Timer.AddTimer(1f, false, -1, _timestr, BackClock);
+            clock_timer = Timer.AddTimer(1f, false, -1, _timestr, BackClock);
         }
         if (time > 0)
         {
@@ -66,10 +66,10 @@ public class AlterWindow : UIWindowBase
             });
         }
         GameObject bg = GetGameObject("btn_img_bg");
-        GameObject content0 = GetGameObject("lay_al");
+        GameObject panel = GetGameObject("lay_al");
         AnimSystem.UguiAlpha(bg, 0.1f, 1f, 0.3f);
-        AnimSystem.Move(content0, Vector3.down*120, Vector3.zero, 0f, 0.2f, true,InterpType.OutBack);
-        AnimSystem.UguiAlpha(content0, 0.1f, 1f, 0.1f);
+        AnimSystem.Move(panel, Vector3.down*120, Vector3.zero, 0f, 0.2f, true,InterpType.OutBack);
+        AnimSystem.UguiAlpha(panel, 0.1f, 1f, 0.1f);
     }
     void BackClock(object[] l_objs=null)
     {
@@ -77,10 +77,10 @@ public class AlterWindow : UIWindowBase
         _backtime--;
         if (_backtime<=0)
         {
-            if (clocktime != null)
+            if (clock_timer != null)
             {
-                Timer.DestroyTimer(clocktime);
-                clocktime = null;
+                Timer.DestroyTimer(clock_timer);
+                clock_timer = null;
             }
             Btn_cancel(null);
             return;

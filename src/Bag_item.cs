@@ -12,20 +12,19 @@ public class Bag_item : ReusingScrollItemBase
         // Cells follow the dictionary's key order, so that order sets which items appear on each
         // page.
         List<string> key_list = new List<string>(items.Keys);
-        int start_index = 0;
         int iCnt = key_list.Count;
         int step = 12;
-        start_index = index * step;
+        int start_index = index * step;
         {
             for (int i = start_index; i < start_index + step; i++)
             {
-                int pos = ((i - start_index));
+                int pos = i - start_index;
                 // Cells past the last item are hidden, so a short last page has no stale cells.
                 if (pos >= iCnt || i >= iCnt)//多余的格子强制关闭
                 {
                     if (pos < step)
                     {
-                        SetActive("item_0" + (i - start_index), false);
+                        SetActive("item_0" + pos, false);
                     }
                 }
                 else
@@ -47,8 +46,8 @@ public class Bag_item : ReusingScrollItemBase
 
     void ItemClick(InputUIOnClickEvent e)
     {
-        string ItemName = e.m_pram;
-        GlobalEvent.DispatchEvent(MainMenuStatus.Event4UI.bagclick, ItemName);
+        string item_id = e.m_pram;
+        GlobalEvent.DispatchEvent(MainMenuStatus.Event4UI.bagclick, item_id);
     }
 
 }

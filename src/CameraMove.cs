@@ -6,40 +6,40 @@ public class CameraMove:MonoBehaviour {
 		//目标位置
 		Vector3 endpos = Vector3.zero;
 		public Camera MainCamer;
-		float lep= 0.2f;
-		bool c4game=false;
+		float lerp= 0.2f;
+		bool follow_game=false;
 		void LateUpdate () {
 		
-			if (c4game) {
-				Vector3 temp = Game.GetInstence ().CamMovePos ();
+			if (follow_game) {
+				Vector3 focus = Game.GetInstence ().CamMovePos ();
 				// A zero focus point means none is available; the camera then keeps its place and
 				// the last target is not overwritten.
-				if(temp==Vector3.zero){
+				if(focus==Vector3.zero){
 					return ;
 				}
-				endpos =temp;
+				endpos =focus;
 			}
 			// Vector3.zero doubles as "no target", so a real target at the world origin is never
 			// followed.
 			if (endpos != Vector3.zero) {
-				transform.position = Vector3.LerpUnclamped (transform.position, endpos + offpos , lep);
+				transform.position = Vector3.LerpUnclamped (transform.position, endpos + offpos , lerp);
 			}
 		}
-		public void SetGamePos(float _lep=0.2f){
-			c4game = true;
-			lep = _lep;
+		public void SetGamePos(float _lerp=0.2f){
+			follow_game = true;
+			lerp = _lerp;
 			endpos = Game.GetInstence ().CamMovePos ();
 		}
-		public void SetLerp(Vector3 a, Vector3 b,float _lep){
+		public void SetLerp(Vector3 start, Vector3 end,float _lerp){
 			// A zero start point makes the camera begin from the game's focus point plus the
 			// offset.
-			if (a == Vector3.zero) {
+			if (start == Vector3.zero) {
 				transform.position = Game.GetInstence ().CamMovePos () + offpos;
 			} else {
-				transform.position = a;
+				transform.position = start;
 			}
-			c4game = false;
-			endpos = b;
-			lep = _lep;
+			follow_game = false;
+			endpos = end;
+			lerp = _lerp;
 		}
 }

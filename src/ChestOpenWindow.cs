@@ -8,7 +8,7 @@ using UnityEngine;
 public class ChestOpenWindow : UIWindowBase
 {
 
-    List<UIBase> hls=new List<UIBase>();
+    List<UIBase> items=new List<UIBase>();
     public override void OnOpen()
     {
         AddOnClickListener("chest_open", Return);
@@ -18,22 +18,22 @@ public class ChestOpenWindow : UIWindowBase
     {
         // Rows from an earlier opening are destroyed first, so reopening does not stack old
         // rewards under new ones.
-        if(hls.Count>0)
+        if(items.Count>0)
         {
-            for( int i=0;i< hls.Count;i++)
+            for( int i=0;i< items.Count;i++)
             {
-                DestroyItem(hls[i]);
+                DestroyItem(items[i]);
             }
-            hls = new List<UIBase>();
+            items = new List<UIBase>();
         }
-        for ( int b=0;b<Game.GetInstence().BoxOpen_res.Count;b++)
+        for ( int i=0;i<Game.GetInstence().BoxOpen_res.Count;i++)
         {
-            Debug.Log("获得物品A  "+ Game.GetInstence().BoxOpen_res[b].cfgid.ToString() + " "+ Game.GetInstence().BoxOpen_res[b].num);
-            SingleData sd = PlayerModel.GetInstence().ItemData().GetLineFromKey(Game.GetInstence().BoxOpen_res[b].cfgid.ToString());
+            Debug.Log("获得物品A  "+ Game.GetInstence().BoxOpen_res[i].cfgid + " "+ Game.GetInstence().BoxOpen_res[i].num);
+            SingleData sd = PlayerModel.GetInstence().ItemData().GetLineFromKey(Game.GetInstence().BoxOpen_res[i].cfgid);
             UIBase ui = CreateItem("OneChestItem", "chest_open_list", true);
             ui.GetImage("OneChesticon").sprite = ResourceManager.Load<Sprite>(sd.GetString("icon"));
-            ui.GetText("OneChestnum").text = Game.GetInstence().BoxOpen_res[b].num.ToString();
-            hls.Add(ui);
+            ui.GetText("OneChestnum").text = Game.GetInstence().BoxOpen_res[i].num.ToString();
+            items.Add(ui);
         }
     }
     public override void OnRefresh()

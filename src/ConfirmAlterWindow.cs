@@ -84,17 +84,15 @@ public class ConfirmAlterWindow : UIWindowBase
         // 2 = 3. A config value of -1 stays unlimited.
         limit = itemlimit == -1 ? -1 : itemlimit - curr;
 
-        string ids123 = sd_pay.GetString("icon");
-        UGUITool.set_icon(GetImage("img_ok_icon"), ids123, false);
+        UGUITool.set_icon(GetImage("img_ok_icon"), sd_pay.GetString("icon"), false);
 
-        string idsd = sd_item.GetString("icon");
-        UGUITool.set_icon(GetImage("img_icon"), idsd, false);
+        UGUITool.set_icon(GetImage("img_icon"), sd_item.GetString("icon"), false);
         float cost = sd.GetFloat("cost");
         coststep = cost;
         SetText("txt_num",cost.ToString());
-        string deci = sd_item.GetString("language_des");
+        string des_key = sd_item.GetString("language_des");
         string des=string.Empty;
-        if(deci!=null)
+        if(des_key!=null)
         {
             des = CfgData.GetLanString(sd_item.GetString("language_des"));
         }
@@ -109,10 +107,10 @@ public class ConfirmAlterWindow : UIWindowBase
         des = des.Replace("\\n", "\n");
         SetText("txt_dec", des);
         SetText("txt_buy", CfgData.GetLanString("18"));
-        GameObject goal = GetGameObject("lay_al");
+        GameObject panel = GetGameObject("lay_al");
 
-        AnimSystem.Move(goal,Vector3.down*120,Vector3.zero, 0, 0.2f, true, InterpType.OutBack, true, RepeatType.Once, -1, null, null);
-        AnimSystem.UguiAlpha(goal, 0.1f, 1, 0.1f, 0, InterpType.Default, true, true, RepeatType.Once, -1, null, null);
+        AnimSystem.Move(panel,Vector3.down*120,Vector3.zero, 0, 0.2f, true, InterpType.OutBack, true, RepeatType.Once, -1, null, null);
+        AnimSystem.UguiAlpha(panel, 0.1f, 1, 0.1f, 0, InterpType.Default, true, true, RepeatType.Once, -1, null, null);
         // Runs last so both labels reflect the reset count of 1.
         UpdateTxt();
     }
@@ -120,5 +118,5 @@ public class ConfirmAlterWindow : UIWindowBase
     public delegate void cancel();
 
 
-    public delegate void   ok(int a);
+    public delegate void   ok(int count);
 }

@@ -41,12 +41,12 @@ public class DailyRewardWindow : UIWindowBase
     }
     void UpdateItems(bool isinit = false)
     {
-        int ut = PlayerModel.GetInstence().GetSignDay();
+        int signday = PlayerModel.GetInstence().GetSignDay();
         bool cansign = PlayerModel.GetInstence().GetCanSign();
-        // Integer division gives the first day of the current week. For example, ut = 9 gives
+        // Integer division gives the first day of the current week. For example, signday = 9 gives
         // nowpage 7 and signindex 2, the third slot.
-        this.nowpage = ut / 7 * 7;
-        this.signindex = ut % 7;
+        this.nowpage = signday / 7 * 7;
+        this.signindex = signday % 7;
         // Only one highlight effect exists at a time. The old one returns to the pool before the
         // rebuild.
         if (this.signefx != null)
@@ -65,7 +65,7 @@ public class DailyRewardWindow : UIWindowBase
             var blackname = string.Format("img_black_day_0{0}", i);
             var hockname = string.Format("img_hock_day_0{0}", i);
             var singleday = daylist[this.nowpage + i];
-            var weekday = singleday.GetInt("id");
+            var dayid = singleday.GetInt("id");
             // 某天是否签到
             string itemid = singleday.GetString("item_id");
             if (isinit)
@@ -74,8 +74,8 @@ public class DailyRewardWindow : UIWindowBase
             }
             // Slots before today's index count as signed. Only today's slot is clickable, and only
             // while signing is allowed.
-            bool signed = (this.signindex > i) && (weekday >= this.nowpage);
-            var sing = weekday >= this.nowpage && this.signindex == i && cansign;
+            bool signed = (this.signindex > i) && (dayid >= this.nowpage);
+            var signable = dayid >= this.nowpage && this.signindex == i && cansign;
 
 
             SetButtonInteractable("btn_get", cansign);
@@ -83,8 +83,8 @@ public class DailyRewardWindow : UIWindowBase
             
             SetActive(blackname, signed);
             SetActive(hockname, signed);
-            SetActive(btnname, sing);
-            if (sing)
+            SetActive(btnname, signable);
+            if (signable)
             {
                 this.signefx = GameObjectManager.CreateGameObjectByPool("EFX_ui_day", GetGameObject(itemname));
                 this.signefx.transform.localPosition = Vector3.zero;
@@ -92,26 +92,26 @@ public class DailyRewardWindow : UIWindowBase
             }
             // Background choice: the default, a highlighted one for signed or today, and a
             // separate pair for the seventh slot.
-            var ss = "UI_jiangli_di";
-            if (signed || sing)
+            var bgicon = "UI_jiangli_di";
+            if (signed || signable)
             {
-                ss = "UI_jiangli_di01";
+                bgicon = "UI_jiangli_di01";
             }
             if (i == 6)
             {
-                ss = "UI_jiangli_di03";
+                bgicon = "UI_jiangli_di03";
             }
-            if (signed || sing)
+            if (signed || signable)
             {
                 if (i == 6)
                 {
-                    ss = "UI_jiangli_di02";
+                    bgicon = "UI_jiangli_di02";
                 }
             }
             var itemSingle = PlayerModel.GetInstence().ItemData().GetLineFromKey(itemid);
             SetText(txtnamename, singleday.GetString("item_num"));
             UGUITool.set_icon(GetImage(iconname), ("" + itemSingle.GetString("icon")), i == 6);
-            UGUITool.set_icon(GetImage(bgname), ("" + ss), true);
+            UGUITool.set_icon(GetImage(bgname), bgicon, true);
 
         }
 
@@ -127,12 +127,12 @@ public class DailyRewardWindow : UIWindowBase
             UpdateItems();
             return;
         }
-        int tu = int.Parse(e.m_pram);
-        if (tu < 0)
+        int slot = int.Parse(e.m_pram);
+        if (slot < 0)
         {
-            tu = this.signindex;
+            slot = this.signindex;
         }
-        var singleday = daylist[this.nowpage + tu];
+        var singleday = daylist[this.nowpage + slot];
         // Signing happens before the refresh so today shows as done. The reward uses the day row
         // captured before the change.
         PlayerModel.GetInstence().SetSign();

@@ -3,8 +3,8 @@ using DG.Tweening;
 
 public class DragModel : MonoBehaviour
 {
-    Transform rot;
-	float rotag=0f;
+    Transform pivot;
+	float spin=0f;
 	bool is_down = false, is_move = false;
     public float speed = 8;
 	public float rotx = 0f;
@@ -17,8 +17,8 @@ public class DragModel : MonoBehaviour
         BoxCollider2D box = transform.gameObject.AddComponent<BoxCollider2D>();
         RectTransform rt = transform.GetComponent<RectTransform>();
         box.size = rt.sizeDelta;
-		if (rot != null) {
-			rot.eulerAngles = new Vector3 (rotx, 0, rotz);
+		if (pivot != null) {
+			pivot.eulerAngles = new Vector3 (rotx, 0, rotz);
 		}
     }
     void DoStart()
@@ -33,15 +33,15 @@ public class DragModel : MonoBehaviour
     }
 	void Reset(bool isshow=true)
     {
-        rotag = 0;
-		if (rot != null) {
+        spin = 0;
+		if (pivot != null) {
 			if (isshow) {
-				rot.eulerAngles = new Vector3 (rotx, 0, rotz);
+				pivot.eulerAngles = new Vector3 (rotx, 0, rotz);
 			} else {
 				// Clearing this makes Update look up the pivot again and reapply the starting
 				// angles.
 				havechild = false;
-				rot.eulerAngles = Vector3.zero;
+				pivot.eulerAngles = Vector3.zero;
 			}
 		}
     }
@@ -75,7 +75,7 @@ public class DragModel : MonoBehaviour
 	void Update () {
 		// While the pivot has no children, spring-back and drag are paused until a model is placed
 		// under it.
-		if (rot != null && rot.childCount == 0) {
+		if (pivot != null && pivot.childCount == 0) {
 			havechild = false;
 			return;
 		} 
@@ -85,16 +85,16 @@ public class DragModel : MonoBehaviour
 			if (is_move) {
 				// Dragging left turns the model one way and dragging right the other; speed scales
 				// each frame's mouse delta.
-				rotag =  - Input.GetAxis ("Mouse X") * speed  ;
+				spin =  - Input.GetAxis ("Mouse X") * speed  ;
 			} else {
 				// On release the spin speed decays, e.g. with lerp 0.05 it keeps 95% each frame.
-				rotag = Mathf.Lerp (rotag, 0, lerp);   //回弹
+				spin = Mathf.Lerp (spin, 0, lerp);   //回弹
 			}
-			rot.Rotate (Vector3.up, rotag);
+			pivot.Rotate (Vector3.up, spin);
 		} else {
 			// The first child acts as the pivot; the object must have at least one child here.
-			rot= transform.GetChild (0);
-			if (rot.childCount != 0) {
+			pivot= transform.GetChild (0);
+			if (pivot.childCount != 0) {
 				havechild = true;
 				DoStart ();
 			}
