@@ -36,7 +36,7 @@ public class DailyRewardWindow : UIWindowBase
     void SetContent()
     {
         // The filter accepts every row, so indexing below assumes at least nowpage + 7 rows.
-        daylist = PlayerModel.GetInstence().GetSingleFilter((id) => { return true; }, "id");
+        daylist = PlayerModel.GetInstence().GetSignFilter((id) => { return true; }, "id");
         UpdateItems(true);
     }
     void UpdateItems(bool isinit = false)

@@ -63,7 +63,7 @@ public class Level_InfoWindow : UIWindowBase
         SetText("txt_skill_add_title", CfgData.GetLanString("Level_Info3"));
         SetText("txt_start_lv_num", string.Format(CfgData.GetLanString("Level_Info1") + " " + GameingStatus.curr_lv));
 
-        int starn = PlayerModel.GetInstence().GetStart(GameingStatus.curr_lv);
+        int starn = PlayerModel.GetInstence().GetStageStar(GameingStatus.curr_lv);
 
         SetActive("img_start_01", starn > 0);
         SetActive("img_start_02", starn > 1);

@@ -55,7 +55,7 @@ public class NewLevel_item : UIBase
             
             SetEnabeled(pop_name, false);
             int ii = idx * pagenum + i + 1;
-            int st = PlayerModel.GetInstence().GetStart(ii);
+            int st = PlayerModel.GetInstence().GetStageStar(ii);
             //广告
             bool ebv = HaveObject(video);
             if (ebv)
@@ -149,7 +149,7 @@ public class NewLevel_item : UIBase
         int allstar = 0;
         for (int i = begin; i <= end; i++)
         {
-            allstar += PlayerModel.GetInstence().GetStart(i);
+            allstar += PlayerModel.GetInstence().GetStageStar(i);
         }
         startotal = allstar;
     }

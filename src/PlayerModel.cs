@@ -45,7 +45,7 @@ public class PlayerModel
     public Dictionary<string, int> PlayerGrowUp_gain_gold = new Dictionary<string, int>();
     public Dictionary<string, int> PlayerGrowUp_skill_cd = new Dictionary<string, int>();
 
-	private List<string> d_hls = new List<string>();
+	private List<string> hero_ids = new List<string>();
 
 	public void SetTrialID(string newid)
 	{
@@ -101,12 +101,12 @@ public class PlayerModel
     {
         // Only heroes with a nonzero unlock_ record count. The scan stops at the first hero that
         // can afford some upgrade.
-        d_hls = new List<string>(RoelData().Keys);
-        for ( int i = 0; i < d_hls.Count; i++ )
+        hero_ids = new List<string>(RoelData().Keys);
+        for ( int i = 0; i < hero_ids.Count; i++ )
         {
-            if ( LoadInfo("unlock_" + d_hls[ i ]) != 0 )
+            if ( LoadInfo("unlock_" + hero_ids[ i ]) != 0 )
             {
-                if ( do_try_attrup(d_hls[ i ]) )
+                if ( do_try_attrup(hero_ids[ i ]) )
                 {
                     return true;
                 }
@@ -242,14 +242,12 @@ public class PlayerModel
             // the result at two decimals. For example, a rate of 0.05 at level 3 gives 5 * 3 = 15,
             // so 0.15.
             int c = int.Parse((set_growup_gain_score * 100f).ToString()) * GetGrowUp_LV(attr_type, cfg_id);
-            float r = (c * 1.0f) / 100.0f;
-            return r;
+            return c / 100.0f;
         }
         if ( attr_type == PlayerGrowUp.GAIN_GOLD )
         {
             int c = int.Parse((set_growup_gain_money * 100f).ToString()) * GetGrowUp_LV(attr_type, cfg_id);
-            float r = (c * 1.0f) / 100.0f;
-            return r;
+            return c / 100.0f;
         }
         if ( attr_type == PlayerGrowUp.SKILL_CD ) { return set_growup_skillcd * GetGrowUp_LV(attr_type, cfg_id); }
         return 0f;
@@ -269,14 +267,12 @@ public class PlayerModel
             // Same two-decimal scaling as in GetGrowUp_ATTR, but for the next level. For example,
             // a rate of 0.05 at current level 3 gives 0.20.
             int c = int.Parse((set_growup_gain_score * 100f).ToString()) * (PlayerGrowUp_gain_score[ cfg_id ] + 1);
-            float r = (c * 1.0f) / 100.0f;
-            return r;
+            return c / 100.0f;
         }
         if ( attr_type == PlayerGrowUp.GAIN_GOLD )
         {
             int c = int.Parse((set_growup_gain_money * 100f).ToString()) * (PlayerGrowUp_gain_gold[ cfg_id ] + 1);
-            float r = (c * 1.0f) / 100.0f;
-            return r;
+            return c / 100.0f;
         }
         if ( attr_type == PlayerGrowUp.SKILL_CD ) { return set_growup_skillcd * (PlayerGrowUp_skill_cd[ cfg_id ] + 1); }
         return 0f;
@@ -480,25 +476,25 @@ public class PlayerModel
     {
         DataTable sdata = DataManager.GetData(FilePath.SetData.ToString());
 
-        SingleData sd = sdata.GetLineFromKey("maxhealthpower");
-        SingleData sd2 = sdata.GetLineFromKey("healthpower_rev_time");
+        SingleData sd_maxhealthpower = sdata.GetLineFromKey("maxhealthpower");
+        SingleData sd_rev_time = sdata.GetLineFromKey("healthpower_rev_time");
 
-        SingleData sd3 = sdata.GetLineFromKey("GrowUp_life");
-        SingleData sd4 = sdata.GetLineFromKey("GrowUp_speed");
-        SingleData sd5 = sdata.GetLineFromKey("GrowUp_power");
-        SingleData sd6 = sdata.GetLineFromKey("GrowUp_gain_money");
-        SingleData sd7 = sdata.GetLineFromKey("GrowUp_gain_score");
-        SingleData sd8 = sdata.GetLineFromKey("GrowUp_skillcd");
+        SingleData sd_life = sdata.GetLineFromKey("GrowUp_life");
+        SingleData sd_speed = sdata.GetLineFromKey("GrowUp_speed");
+        SingleData sd_power = sdata.GetLineFromKey("GrowUp_power");
+        SingleData sd_gain_money = sdata.GetLineFromKey("GrowUp_gain_money");
+        SingleData sd_gain_score = sdata.GetLineFromKey("GrowUp_gain_score");
+        SingleData sd_skillcd = sdata.GetLineFromKey("GrowUp_skillcd");
 
-        this.set_growup_life = sd3.GetFloat("valFloat");
-        this.set_growup_speed = sd4.GetFloat("valFloat");
-        this.set_growup_power = sd5.GetFloat("valFloat");
-        this.set_growup_gain_money = sd6.GetFloat("valFloat");
-        this.set_growup_gain_score = sd7.GetFloat("valFloat");
-        this.set_growup_skillcd = sd8.GetFloat("valFloat");
+        this.set_growup_life = sd_life.GetFloat("valFloat");
+        this.set_growup_speed = sd_speed.GetFloat("valFloat");
+        this.set_growup_power = sd_power.GetFloat("valFloat");
+        this.set_growup_gain_money = sd_gain_money.GetFloat("valFloat");
+        this.set_growup_gain_score = sd_gain_score.GetFloat("valFloat");
+        this.set_growup_skillcd = sd_skillcd.GetFloat("valFloat");
 
-        hero.maxhealthpower = sd.GetInt("val");
-        hero.healthpower_rev_time = sd2.GetInt("val");
+        hero.maxhealthpower = sd_maxhealthpower.GetInt("val");
+        hero.healthpower_rev_time = sd_rev_time.GetInt("val");
     }
 
     public string GetPlayerSkillID()
@@ -525,13 +521,13 @@ public class PlayerModel
         {
             // Seconds elapsed since the last refill tick was stamped. Zero or negative means the
             // clock has not moved past the stamp.
-            int new_heal_rev_time = this.GetTimeStap() - hero.heal_rev_time;
-            if ( new_heal_rev_time > 0 )
+            int elapsed = this.GetTimeStap() - hero.heal_rev_time;
+            if ( elapsed > 0 )
             {
                 // Whole refill periods passed. For example, with 600 s elapsed and a 300 s period,
-                // d is 2. Integer division already drops any partial period before Floor runs.
-                int d = (int) Mathf.Floor(new_heal_rev_time / hero.healthpower_rev_time);
-                int v = hero.healthpower + d;
+                // periods is 2. Integer division already drops any partial period before Floor runs.
+                int periods = (int) Mathf.Floor(elapsed / hero.healthpower_rev_time);
+                int v = hero.healthpower + periods;
 
                 //在恢复体力的过程中如果超出了限制 那么将剩余时间设置为-1
                 if ( v >= hero.maxhealthpower )
@@ -544,11 +540,11 @@ public class PlayerModel
                 //没有超出
                 else
                 {
-                    ChangeHealthPower(d);
+                    ChangeHealthPower(periods);
                     // Moves the stamp forward by whole periods only, so the leftover seconds keep
-                    // counting. For example, a stamp of 1000 with d = 2 and a 300 s period becomes
+                    // counting. For example, a stamp of 1000 with periods = 2 and a 300 s period becomes
                     // 1600.
-                    this.Set_heal_rev_time(hero.heal_rev_time + hero.healthpower_rev_time * d);
+                    this.Set_heal_rev_time(hero.heal_rev_time + hero.healthpower_rev_time * periods);
                 }
             }
             else
@@ -714,7 +710,7 @@ public class PlayerModel
         return sds;
     }
 
-    public List<SingleData> GetSingleFilter(MFilterFun mfun, string key = "id")
+    public List<SingleData> GetSignFilter(MFilterFun mfun, string key = "id")
     {
         List<SingleData> sds = new List<SingleData>();
         DataTable dt = this.SignData();
@@ -819,24 +815,22 @@ public class PlayerModel
 
     public void GetSignListNum(string id, int len, out string[] items, out string[] nums)
     {
-        DataTable datatable = null;
+        DataTable datatable = this.SignData();
 
-        datatable = this.SignData();
-
-        DataTable dratable = this.ItemData();
+        DataTable itemtable = this.ItemData();
 
         SingleData data = datatable.GetLineFromKey(id);
 
-        string[] it = new string[ len ];
-        string[] xm = new string[ len ];
+        string[] item_ids = new string[ len ];
+        string[] item_nums = new string[ len ];
 
         for ( int i = 0; i < len; i++ )
         {
-            it[ i ] = data.GetString("item_id" + (i + 1).ToString());
-            xm[ i ] = data.GetString("item_num" + (i + 1).ToString());
+            item_ids[ i ] = data.GetString("item_id" + (i + 1).ToString());
+            item_nums[ i ] = data.GetString("item_num" + (i + 1).ToString());
         }
-        items = it;
-        nums = xm;
+        items = item_ids;
+        nums = item_nums;
     }
 
     public enum DataType
@@ -848,51 +842,51 @@ public class PlayerModel
     /// Items with a package list are expanded through GetLoot. A single "0" entry means no package,
     /// and the row's own item and count are used instead.
     /// </summary>
-    public void GetAwardListNum(DataType dty, string id, out string[] items, out string[] nums)
+    public void GetAwardListNum(DataType data_type, string id, out string[] items, out string[] nums)
     {
         DataTable datatable = null;
-        if ( dty == DataType.sign )
+        if ( data_type == DataType.sign )
         {
             datatable = this.SignData();
         }
-        if ( dty == DataType.shop )
+        if ( data_type == DataType.shop )
         {
             datatable = this.ShopData();
         }
 
-        DataTable dratable = this.ItemData();
+        DataTable itemtable = this.ItemData();
 
         SingleData data = datatable.GetLineFromKey(id);
 
-        SingleData itemdata = dratable.GetLineFromKey(data.GetString("item_id"));
-        string[] all = itemdata.GetStringArray("package");
-        int len = all.Length;
-        string[] it = new string[ len ];
-        string[] xm = new string[ len ];
+        SingleData itemdata = itemtable.GetLineFromKey(data.GetString("item_id"));
+        string[] packages = itemdata.GetStringArray("package");
+        int len = packages.Length;
+        string[] item_ids = new string[ len ];
+        string[] item_nums = new string[ len ];
         // This case still allocates one slot, so the fallback below can fill index 0.
         if ( len == 1 )
         {
-            len = all[ 0 ] == "0" ? 0 : len;
+            len = packages[ 0 ] == "0" ? 0 : len;
         }
         if ( len > 0 )
         {
             for ( int i = 0; i < len; i++ )
             {
-                Game.Boxdata bd = Game.GetInstence().GetLoot(all[ i ]);
+                Game.Boxdata bd = Game.GetInstence().GetLoot(packages[ i ]);
                 // Loot ids that resolve to nothing leave a null slot, so callers must skip nulls.
                 if ( bd == null ) continue;
-                it[ i ] = bd.cfgid;
-                xm[ i ] = bd.num.ToString();
+                item_ids[ i ] = bd.cfgid;
+                item_nums[ i ] = bd.num.ToString();
             }
         }
         else
         {
-            it[ 0 ] = data.GetString("item_id");
-            xm[ 0 ] = data.GetString("item_num");
+            item_ids[ 0 ] = data.GetString("item_id");
+            item_nums[ 0 ] = data.GetString("item_num");
         }
 
-        items = it;
-        nums = xm;
+        items = item_ids;
+        nums = item_nums;
     }
 
     #region  HeroInfo
@@ -962,13 +956,13 @@ public class PlayerModel
 
         if ( hero.heal_rev_time != -1 )
         {
-            int new_heal_rev_time = this.GetTimeStap() - hero.heal_rev_time;
+            int elapsed = this.GetTimeStap() - hero.heal_rev_time;
             // Whole refill periods since the stamp. When this is 0, only the countdown below is
             // updated.
-            int d = (int) Mathf.Floor(new_heal_rev_time / hero.healthpower_rev_time);
-            if ( d > 0 )
+            int periods = (int) Mathf.Floor(elapsed / hero.healthpower_rev_time);
+            if ( periods > 0 )
             {
-                int v = hero.healthpower + d;
+                int v = hero.healthpower + periods;
                 //在恢复体力的过程中如果超出了限制 那么将剩余时间设置为-1
                 if ( v >= hero.maxhealthpower )
                 {
@@ -978,8 +972,8 @@ public class PlayerModel
                 //没有超出
                 else
                 {
-                    ChangeHealthPower(d);
-                    this.Set_heal_rev_time(hero.heal_rev_time + hero.healthpower_rev_time * d);
+                    ChangeHealthPower(periods);
+                    this.Set_heal_rev_time(hero.heal_rev_time + hero.healthpower_rev_time * periods);
                 }
             }
             else
@@ -1020,15 +1014,15 @@ public class PlayerModel
         if ( is_init_playermodel ) return;
         is_init_playermodel = true;
 
-        List<string> d_hls = new List<string>(RoelData().Keys);
-        for ( int i = 0; i < d_hls.Count; i++ )
+        List<string> hero_ids = new List<string>(RoelData().Keys);
+        for ( int i = 0; i < hero_ids.Count; i++ )
         {
-            PlayerGrowUp_blood.Add(d_hls[ i ], this.LoadInfo("PlayerGrowUp_blood" + d_hls[ i ]));
-            PlayerGrowUp_speed.Add(d_hls[ i ], this.LoadInfo("PlayerGrowUp_speed" + d_hls[ i ]));
-            PlayerGrowUp_power.Add(d_hls[ i ], this.LoadInfo("PlayerGrowUp_power" + d_hls[ i ]));
-            PlayerGrowUp_gain_score.Add(d_hls[ i ], this.LoadInfo("PlayerGrowUp_gain_score" + d_hls[ i ]));
-            PlayerGrowUp_gain_gold.Add(d_hls[ i ], this.LoadInfo("PlayerGrowUp_gain_gold" + d_hls[ i ]));
-            PlayerGrowUp_skill_cd.Add(d_hls[ i ], this.LoadInfo("PlayerGrowUp_skill_cd" + d_hls[ i ]));
+            PlayerGrowUp_blood.Add(hero_ids[ i ], this.LoadInfo("PlayerGrowUp_blood" + hero_ids[ i ]));
+            PlayerGrowUp_speed.Add(hero_ids[ i ], this.LoadInfo("PlayerGrowUp_speed" + hero_ids[ i ]));
+            PlayerGrowUp_power.Add(hero_ids[ i ], this.LoadInfo("PlayerGrowUp_power" + hero_ids[ i ]));
+            PlayerGrowUp_gain_score.Add(hero_ids[ i ], this.LoadInfo("PlayerGrowUp_gain_score" + hero_ids[ i ]));
+            PlayerGrowUp_gain_gold.Add(hero_ids[ i ], this.LoadInfo("PlayerGrowUp_gain_gold" + hero_ids[ i ]));
+            PlayerGrowUp_skill_cd.Add(hero_ids[ i ], this.LoadInfo("PlayerGrowUp_skill_cd" + hero_ids[ i ]));
         }
         // ReadSeting runs after InitHero, so the growth rates InitHero used come from the previous
         // ReadSeting. On the first run they are still 0.
@@ -1205,7 +1199,7 @@ public class PlayerModel
         }
     }
 
-    public int GetStart(int lv)
+    public int GetStageStar(int lv)
     {
         int a = 0;
         if ( hero.stage_star.ContainsKey(lv) )
@@ -1256,8 +1250,7 @@ public class PlayerModel
 
     public bool CheckItem(string item_id, int val)
     {
-        int dv = GetItem(item_id);
-        return dv >= val;
+        return GetItem(item_id) >= val;
     }
 
     /// <summary>
@@ -1268,14 +1261,14 @@ public class PlayerModel
     public static void Init()
     {
         isbuyeveryday = true;
-        int year = RecordManager.GetIntRecord("EveryDay", "CurrDay", 0);
-        int newYear = System.DateTime.Now.Day;
+        int saved_day = RecordManager.GetIntRecord("EveryDay", "CurrDay", 0);
+        int today = System.DateTime.Now.Day;
         bool bEveryDay = RecordManager.GetBoolRecord("EveryDay", "TodayBuy", true);
 
         //不等于当前天  记录天并且允许今天弹广告  不允许弹当前广告
-        if ( year != newYear )
+        if ( saved_day != today )
         {
-            RecordManager.SaveRecord("EveryDay", "CurrDay", newYear);
+            RecordManager.SaveRecord("EveryDay", "CurrDay", today);
             RecordManager.SaveRecord("EveryDay", "TodayBuy", true);
 
             isbuyeveryday = true;
@@ -1445,11 +1438,11 @@ public class PlayerModel
         {
             if ( hero.item.ContainsKey(item_id) )
             {
-                int XNUM = hero.item[ item_id ] + num;
-                if ( XNUM >= 0 )
+                int new_num = hero.item[ item_id ] + num;
+                if ( new_num >= 0 )
                 {
-                    hero.item[ item_id ] = XNUM;
-                    RecordManager.SaveRecord("player_item", item_id.ToString(), XNUM);
+                    hero.item[ item_id ] = new_num;
+                    RecordManager.SaveRecord("player_item", item_id, new_num);
                     NotiItem(item_id);
                 }
                 else
@@ -1462,7 +1455,7 @@ public class PlayerModel
                 if ( num >= 0 )
                 {
                     hero.item[ item_id ] = num;
-                    RecordManager.SaveRecord("player_item", item_id.ToString(), num);
+                    RecordManager.SaveRecord("player_item", item_id, num);
                     NotiItem(item_id);
                 }
                 else
@@ -1497,7 +1490,7 @@ public class PlayerModel
 
     public Dictionary<string, int> GetItems(MAcFun filter = null)
     {
-        Dictionary<string, int> dsrs = new Dictionary<string, int>();
+        Dictionary<string, int> result = new Dictionary<string, int>();
         List<string> invs = new List<string>(hero.item.Keys);
         for ( int m = invs.Count, l = 0; l < m; l++ )
         {
@@ -1505,29 +1498,29 @@ public class PlayerModel
             int num = hero.item[ id ];
             if ( filter == null || filter(id, num) )
             {
-                dsrs.Add(id, num);
+                result.Add(id, num);
             }
         }
-        return dsrs;
+        return result;
     }
 
     public Dictionary<string, int> useitem = new Dictionary<string, int>();
-    internal void SetWithLevelItem(Dictionary<string, int> ites)
+    internal void SetWithLevelItem(Dictionary<string, int> items)
     {
-        this.useitem = ites;
+        this.useitem = items;
     }
 
     /// <summary>
-    /// With isrest true, the layer is left as the root object's current layer. With false, every
+    /// With isreset true, the layer is left as the root object's current layer. With false, every
     /// skinned mesh moves to the UI layer.
     /// </summary>
-    public void SetLayer(GameObject ts, bool isrest = true)
+    public void SetLayer(GameObject ts, bool isreset = true)
     {
         if ( ts == null ) return;
 
         int now = ts.gameObject.layer;
         int spec = LayerMask.NameToLayer("UI");
-        if ( isrest )
+        if ( isreset )
         {
             spec = now;
         }
@@ -1552,22 +1545,22 @@ public class PlayerModel
         GameObjectManager.DestroyGameObjectByPool(go.transform.gameObject);
     }
 
-    public SceneObject SetUIModel(string cfgid, GameObject persent, float modangx =20, float modangy =180,float modangz =0,float modscale=400,
+    public SceneObject SetUIModel(string cfgid, GameObject parent, float modangx =20, float modangy =180,float modangz =0,float modscale=400,
         bool islock=false, float rotx=-20, float rotz=0,float rotspeed=8,float lerp =0.05f)
     {
 
-        DragModel dmsm = persent.GetComponentInParent<DragModel>();
-        if ( dmsm != null )
+        DragModel drag_model = parent.GetComponentInParent<DragModel>();
+        if ( drag_model != null )
         {
-            dmsm.rotx = rotx;
-            dmsm.rotz = rotz;
-            dmsm.speed = rotspeed;
-            dmsm.lerp = lerp;
-            dmsm.islock = islock;
+            drag_model.rotx = rotx;
+            drag_model.rotz = rotz;
+            drag_model.speed = rotspeed;
+            drag_model.lerp = lerp;
+            drag_model.islock = islock;
             // Toggling enabled makes DragModel pick up the new settings through its enable
             // callbacks.
-            dmsm.enabled = false;
-            dmsm.enabled = true;
+            drag_model.enabled = false;
+            drag_model.enabled = true;
         }
 
         GameObject pl = null;
@@ -1575,7 +1568,7 @@ public class PlayerModel
         SingleData sgd = PlayerModel.GetInstence().RoelData().GetLineFromKey(cfgid);
         if ( sgd != null)
         {
-            pl = GameObjectManager.CreateGameObjectByPool(sgd.GetString("prefab"), persent);
+            pl = GameObjectManager.CreateGameObjectByPool(sgd.GetString("prefab"), parent);
             if ( pl )
             {
                 pl.transform.eulerAngles = new Vector3(modangx, modangy, modangz);
@@ -1712,10 +1705,10 @@ public class PlayerModel
         TaskCompList[ 3 ] = RecordManager.GetIntRecord("alltaskcomp", "3", 0);
         TaskCompList[ 4 ] = RecordManager.GetIntRecord("alltaskcomp", "4", 0);
         TaskCompList[ 5 ] = RecordManager.GetIntRecord("alltaskcomp", "5", 0);
-        string dasy = RecordManager.GetStringRecord("alltaskcomp", "TaskDay", "val");
+        string saved_day = RecordManager.GetStringRecord("alltaskcomp", "TaskDay", "val");
         // On the first load of a new local day, all task progress and claim flags go back to their
         // defaults.
-        if ( dasy != System.DateTime.Now.ToString("d") )
+        if ( saved_day != System.DateTime.Now.ToString("d") )
         {
             RecordManager.SaveRecord("alltaskcomp", "TaskDay", System.DateTime.Now.ToString("d"));
             for ( int i = 0; i < 6; i++ )
@@ -1763,14 +1756,13 @@ public class PlayerModel
 
     public static void SetADItemNum(string id, int num)
     {
-        int len = RecordManager.GetIntRecord("AD_NUM", id, 0);
-        len += num;
-        RecordManager.SaveRecord("AD_NUM", id, len);
+        int count = RecordManager.GetIntRecord("AD_NUM", id, 0);
+        count += num;
+        RecordManager.SaveRecord("AD_NUM", id, count);
     }
 
     public static int GetADItemNum(string id)
     {
-        int len = RecordManager.GetIntRecord("AD_NUM", id, 0);
-        return len;
+        return RecordManager.GetIntRecord("AD_NUM", id, 0);
     }
 }
