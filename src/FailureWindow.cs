@@ -59,14 +59,14 @@ public class FailureWindow : UIWindowBase
         SetActive("lay_failure", true);
     // Runs once each time this window opens.
     Game.GetInstence().StageLoseReal();
-        GameObject goal = GetGameObject("lay_failure");
-        AnimSystem.StopAnim(goal);
-        AnimSystem.UguiAlpha(goal, 0, 1, 0.8f, 0, InterpType.Default, true, false, RepeatType.Once, -1, null, null);
+        GameObject panel = GetGameObject("lay_failure");
+        AnimSystem.StopAnim(panel);
+        AnimSystem.UguiAlpha(panel, 0, 1, 0.8f, 0, InterpType.Default, true, false, RepeatType.Once, -1, null, null);
         // Timing: a 0.8 s fade-in, then at 2 s a 0.5 s fade-out. The retry layer appears when that
         // fade-out completes, about 2.5 s after opening.
         Timer.DelayCallBack(2f, (objs) =>
         {
-            AnimSystem.UguiAlpha(goal, 1, 0, 0.5f, 0, InterpType.Default, true, false, RepeatType.Once, -1, (args) =>
+            AnimSystem.UguiAlpha(panel, 1, 0, 0.5f, 0, InterpType.Default, true, false, RepeatType.Once, -1, (args) =>
             {
                 SetActive("lay_again_failure", true);
                 AnimSystem.UguiAlpha(GetGameObject("img_agin_bg"), 0, 1, 0.3f, 0, InterpType.Default, true, false, RepeatType.Once, -1, null, null);

@@ -62,8 +62,7 @@ public class GameingStatus : IApplicationStatus
         {
             for (int j = 0; j < y_pos; j++)
             {
-                string temp = string.Empty;
-                temp = info.all_monster_data[0][i, j];
+                string temp = info.all_monster_data[0][i, j];
                 // Non-short-circuit & evaluates both comparisons; the result matches && since both
                 // are plain string tests.
                 if (temp != "2000" & temp != "3000")
@@ -273,18 +272,18 @@ public class GameingStatus : IApplicationStatus
     }
 
     /// <summary>
-    /// Runs ok when StageContine reports success, otherwise cancle; either callback may be null.
+    /// Runs ok when StageContine reports success, otherwise cancel; either callback may be null.
     /// </summary>
-    public void ContinueGame(BuildWorld.AcFun ok, BuildWorld.AcFun cancle, bool isAD = false)
+    public void ContinueGame(BuildWorld.AcFun ok, BuildWorld.AcFun cancel, bool isAD = false)
     {
         if (Game.GetInstence().StageContine(isAD, false))
         {
             if (ok != null)
                 ok();
         }
-        else if (cancle != null)
+        else if (cancel != null)
         {
-            cancle();
+            cancel();
         }
     }
 

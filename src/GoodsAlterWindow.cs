@@ -31,16 +31,16 @@ public class GoodsAlterWindow : UIWindowBase
         go.transform.localPosition = Vector3.zero;
         go.transform.localScale = Vector3.one;
         GameObjectManager.DestroyGameObjectByPool(go, 1f);
-        GameObject goal = GetGameObject("btn_img_bg");
-        GameObject golal = GetGameObject("lay_al");
-        AnimSystem.UguiAlpha(goal, 0.1f, 1, 0.3f, 0, InterpType.Default, true, false, RepeatType.Once, -1, null, null);
-        AnimSystem.Move(golal, Vector3.up * 150, Vector3.zero, 0, 0.2f, true, InterpType.OutBack, false, RepeatType.Once, -1, null, null);
-        AnimSystem.UguiAlpha(golal, 0.1f, 1, 0.1f, 0, InterpType.Default, true, false, RepeatType.Once, -1, null, null);
+        GameObject bg = GetGameObject("btn_img_bg");
+        GameObject panel = GetGameObject("lay_al");
+        AnimSystem.UguiAlpha(bg, 0.1f, 1, 0.3f, 0, InterpType.Default, true, false, RepeatType.Once, -1, null, null);
+        AnimSystem.Move(panel, Vector3.up * 150, Vector3.zero, 0, 0.2f, true, InterpType.OutBack, false, RepeatType.Once, -1, null, null);
+        AnimSystem.UguiAlpha(panel, 0.1f, 1, 0.1f, 0, InterpType.Default, true, false, RepeatType.Once, -1, null, null);
 
         DataTable dt = PlayerModel.GetInstence().ItemData();
         // nums must have at least as many entries as ids.
-        int leg = ids.Length;
-        for (int i = 0; i < leg; i++)
+        int count = ids.Length;
+        for (int i = 0; i < count; i++)
         {
             string id = ids[i];
             SingleData sd = dt.GetLineFromKey(id);

@@ -15,15 +15,15 @@ public class HeadInfo : UIBase
 
     public void SetHeadInfo(string namestr,string info)
     {
-        SetInfo1(namestr);
-        SetInfo2(info);
+        SetName(namestr);
+        SetInfo(info);
     }
 
-    public void SetInfo1(string str)
+    public void SetName(string str)
     {
         SetMeshText("txt_name", str);
     }
-    public void SetInfo2(string str)
+    public void SetInfo(string str)
     {
         SetMeshText("txt_info", str);
     }
@@ -76,13 +76,13 @@ public class HeadInfo : UIBase
 
     }
 
-    internal void ShowMask(float r)
+    internal void ShowMask(float scale)
     {
         SetActive("mask_item", true);
         SetActive("mask_item_fill", true);
-        // The fill is always 1.2 times the mask's size. For r = 1 that is 0.2 and 0.24.
-        SetScale("mask_item", 0.2f * r, 0.2f * r, 1f);
-        SetScale("mask_item_fill", 0.24f * r, 0.24f * r, 1f);
+        // The fill is always 1.2 times the mask's size. For scale 1 that is 0.2 and 0.24.
+        SetScale("mask_item", 0.2f * scale, 0.2f * scale, 1f);
+        SetScale("mask_item_fill", 0.24f * scale, 0.24f * scale, 1f);
     }
     internal void HideMask()
     {

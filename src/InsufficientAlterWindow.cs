@@ -103,7 +103,7 @@ public class InsufficientAlterWindow : UIWindowBase
         dt = PlayerModel.GetInstence().SetData();
         _itemid = itemid;
 
-        string deci =string.Empty;
+        string dec =string.Empty;
         string buy_num =string.Empty;
         // Default labels, which individual cases below may override.
         timechangetxt = CfgData.GetLanString("19");
@@ -117,33 +117,33 @@ public class InsufficientAlterWindow : UIWindowBase
         switch (itemid)
         {
             case "3599":
-                deci = CfgData.GetLanString("1");
+                dec = CfgData.GetLanString("1");
                 localadid = 102;
                 break;
             case "3597":
-                deci = CfgData.GetLanString("2");
+                dec = CfgData.GetLanString("2");
                 break;
             case "3598":
-                deci = CfgData.GetLanString("3");
+                dec = CfgData.GetLanString("3");
                 // The icon for "3598" comes from the item referenced by shop row 13.
                 SingleData sd3598 = PlayerModel.GetInstence().ShopData().GetLineFromKey(13);
                 SingleData sd3598item = PlayerModel.GetInstence().ItemData().GetLineFromKey(sd3598.GetString("item_id"));
-                string ids = sd3598item.GetString("icon");
-                UGUITool.set_icon(GetImage("img_own_icon"), ids, false);
+                string icon = sd3598item.GetString("icon");
+                UGUITool.set_icon(GetImage("img_own_icon"), icon, false);
                 timechangetxt = CfgData.GetLanString("Fight_11");
                 localadid = 555;
                 break;
             case "9101":
-                deci = CfgData.GetLanString("5");
+                dec = CfgData.GetLanString("5");
                 localadid = 105;
                 break;
             case "9100":
             case "9102":
                 localadid = 0;
-                deci = CfgData.GetLanString("5");
+                dec = CfgData.GetLanString("5");
                 break;
             case "gameing":
-                deci = CfgData.GetLanString("Fight_7");
+                dec = CfgData.GetLanString("Fight_7");
                 buy_num = CfgData.GetLanString("Fight_5");
                 timechangetxt = CfgData.GetLanString("Fight_11");
                 SetActive("lab", true);
@@ -151,7 +151,7 @@ public class InsufficientAlterWindow : UIWindowBase
                 SetText("txt_diamo","x"+ dt.GetLineFromKey("fuhuo_zuanshi").GetString("val"));
                 break;
             case "AD_Relive":
-                deci = CfgData.GetLanString("Fight_7");
+                dec = CfgData.GetLanString("Fight_7");
                 buy_num = CfgData.GetLanString("Fight_5");
                 timechangetxt = CfgData.GetLanString("Fight_5");
                 localadid = 301;
@@ -164,7 +164,7 @@ public class InsufficientAlterWindow : UIWindowBase
         this.cancel = _cancel;
         this.adid = localadid;
 
-        deci= deci.Replace("\\n", "\n");
+        dec= dec.Replace("\\n", "\n");
         // "3597" and "9102" always show the buy button. Other ids show the video button only if
         // they have a video (adid) and a video can play right now.
         if (_itemid == "3597" || _itemid == "9102")
@@ -195,12 +195,12 @@ public class InsufficientAlterWindow : UIWindowBase
         SetActive("img_icon", sd != null);
         if (sd != null)
         {
-            string ids = sd.GetString("icon");
-            UGUITool.set_icon(GetImage("img_icon"), ids, false);
+            string icon = sd.GetString("icon");
+            UGUITool.set_icon(GetImage("img_icon"), icon, false);
 
         }
         SetText("txt_buy_num",  buy_num );
-        SetText("txt_dec", deci);
+        SetText("txt_dec", dec);
         SetText("txt_time_num",timechangetxt);
 
 

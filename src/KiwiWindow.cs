@@ -23,11 +23,11 @@ public class KiwiWindow : UIWindowBase
         SetActive("lay_change", false);
         AddOnClickListener("btn_cancel", Btn_cancel);
         AddOnClickListener("btn_ok", Btn_ok);
-        string _s = CfgData.GetLanString(7);
+        string des = CfgData.GetLanString(7);
         // The language table stores line breaks as the two characters backslash and n; this turns
         // them into real newlines.
-        _s = _s.Replace("\\n", "\n");
-        SetText("txt_des", _s);
+        des = des.Replace("\\n", "\n");
+        SetText("txt_des", des);
 
         SetActive("img_buy_icon", true);
         // The buy label and icon follow the same CanPlayVideo check that Btn_ok uses, so the label
@@ -45,12 +45,12 @@ public class KiwiWindow : UIWindowBase
         SingleData d = PlayerModel.GetInstence().ShopData().GetLineFromKey(7);
         SingleData itemdata = PlayerModel.GetInstence().ItemData().GetLineFromKey(d.GetString("item_id"));
         SingleData pdata = PlayerModel.GetInstence().ItemData().GetLineFromKey(d.GetString("pay"));
-        string cosicon = pdata.GetString("icon");
-        UGUITool.set_icon(GetImage("img_cost_icon"), cosicon, false);
+        string costicon = pdata.GetString("icon");
+        UGUITool.set_icon(GetImage("img_cost_icon"), costicon, false);
         string ownicon = itemdata.GetString("icon");
         UGUITool.set_icon(GetImage("img_own_icon"), ownicon, false);
-        float nenb = d.GetFloat("cost");
-        SetText("txt_cost_num", nenb.ToString());
+        float cost = d.GetFloat("cost");
+        SetText("txt_cost_num", cost.ToString());
         float num = d.GetFloat("item_num");
         SetText("txt_own_num", num.ToString());
 

@@ -154,9 +154,9 @@ public class Level_InfoWindow : UIWindowBase
             {
 
                 SingleData shopitem = PlayerModel.GetInstence().UseItemIDGetShopItem(key);
-                string txt_buy_num = shopitem.GetString("pay");
-                SingleData d = PlayerModel.GetInstence().ItemData().GetLineFromKey(txt_buy_num);
-                UGUITool.set_icon(GetImage(bid_img_buy_icon), d.GetString("icon"), false);
+                string payid = shopitem.GetString("pay");
+                SingleData paydata = PlayerModel.GetInstence().ItemData().GetLineFromKey(payid);
+                UGUITool.set_icon(GetImage(bid_img_buy_icon), paydata.GetString("icon"), false);
                 SetText(bid_txt_buy_num, shopitem.GetString("cost"));
 
                 SetActive(bid_btn_buy, true);
@@ -187,14 +187,14 @@ public class Level_InfoWindow : UIWindowBase
     void Btn_OK(InputUIOnClickEvent e)
     {
         if (clicklock) return;
-        string id = (string)e.m_pram;
+        string id = e.m_pram;
         UpdateBtns(id, 0);
     }
 
     void Btn_Use(InputUIOnClickEvent e)
     {
         if (clicklock) return;
-        string id = (string)e.m_pram;
+        string id = e.m_pram;
         UpdateBtns(id, 1);
     }
 
@@ -202,7 +202,7 @@ public class Level_InfoWindow : UIWindowBase
     {
 
         if (clicklock) return;
-        string id = (string)e.m_pram;
+        string id = e.m_pram;
 
         SingleData shopitem = PlayerModel.GetInstence().UseItemIDGetShopItem(id);
 
@@ -239,11 +239,11 @@ public class Level_InfoWindow : UIWindowBase
         SetActive("img_go_bg", true);
         SetEnabeled("btn_go", false);
 
-        int hl = PlayerModel.GetInstence().GetHealthPower();
+        int health = PlayerModel.GetInstence().GetHealthPower();
         // Shown value is health minus one, floored at 0 so the label never goes negative: 3 shows
         // 2, 0 shows 0.
-        if (hl <= 0) hl = 1;
-        shopbar.SetText("txt_power_num", (hl - 1).ToString());
+        if (health <= 0) health = 1;
+        shopbar.SetText("txt_power_num", (health - 1).ToString());
         // Without health the locks and button are restored before the alerts, otherwise the screen
         // would stay frozen.
         if (PlayerModel.GetInstence().GetHealthPower() < 1)
@@ -253,7 +253,7 @@ public class Level_InfoWindow : UIWindowBase
             SetEnabeled("btn_go", true);
             SetActive("btn_go_down", false);
             AlterManager.GetInstence().InsufficientAlter("3598", () => {
-                AlterManager.GetInstence().InsufficientAlter(3597.ToString(), () => {
+                AlterManager.GetInstence().InsufficientAlter("3597", () => {
                     int i = (int)System.Enum.Parse(typeof(PlayerModel.MoneyTips), PlayerModel.MoneyType.Diamond.ToString());
                     ShopWindow.defindx = i;
                     ApplicationStatusManager.GetStatus<MainMenuStatus>().OpenShopWindow();

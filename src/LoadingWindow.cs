@@ -12,11 +12,11 @@ public class LoadingWindow : UIWindowBase
 {
     private string _dec = "Loading";
     private Slider progress;
-    private float time = 0;
+    private float _delaytime = 0;
     LoadManager.Resfun _rescallback;
     private bool _isclose = true;
 
-    List<GameObject> gols = new List<GameObject>();
+    List<GameObject> loadedgos = new List<GameObject>();
 
     public LoadingWindow()
     {
@@ -31,7 +31,7 @@ public class LoadingWindow : UIWindowBase
     {
         print("  ===  loading OnOpen");
         UGUITool.set_icon(GetImage("img_logo"), "UI_logo", true);
-        time = 0;
+        _delaytime = 0;
         progress = GetSlider("progressbar");
         if (progress != null)
         {
@@ -44,17 +44,17 @@ public class LoadingWindow : UIWindowBase
         float n = loadState.progress;
         if (loadState.isDone == true)
         {
-            for (int i = gols.Count, icc = 0; icc < i; icc++)
+            for (int count = loadedgos.Count, i = 0; i < count; i++)
             {
-                if (gols[icc] == null) continue;
-                GameObjectManager.DestroyGameObjectByPool(gols[icc], false);
+                if (loadedgos[i] == null) continue;
+                GameObjectManager.DestroyGameObjectByPool(loadedgos[i], false);
                 // Pooled objects were hidden on creation; they go back to the pool and are made
                 // active again once loading finishes.
-                gols[icc].SetActive(true);
+                loadedgos[i].SetActive(true);
             }
             // With no delay the close and callback run at once; otherwise they wait delaytime
             // seconds. Callback errors are logged so they cannot stop the close.
-            if (time == 0)
+            if (_delaytime == 0)
             {
                 if (_isclose)
                 {
@@ -75,7 +75,7 @@ public class LoadingWindow : UIWindowBase
             }
             else
             {
-                Timer.DelayCallBack(time, delegate {
+                Timer.DelayCallBack(_delaytime, delegate {
                     if (_isclose)
                     {
                         LoadManager.GetInstance().CloseLoadingWindow();
@@ -108,41 +108,41 @@ public class LoadingWindow : UIWindowBase
         GameObjectManager.CreateGameObjectByPoolAsync(res, delegate (GameObject tgo)
         {
             tgo.SetActive(false);
-            gols.Add(tgo);
+            loadedgos.Add(tgo);
 
             // Progress is loaded count over total, e.g. 3 of 4 gives 0.75; at 1 the chain ends,
             // otherwise the next resource is requested.
-            p = p + 1;
+            loadedcount = loadedcount + 1;
             LoadState loadState = new LoadState();
-            loadState.progress = (float)p / reslen;
+            loadState.progress = (float)loadedcount / reslen;
             if (loadState.progress >= 1)
             {
                 loadState.isDone = true;
             }
             else
             {
-                doloading(lsres[p]);
+                doloading(lsres[loadedcount]);
             }
             Progressing(loadState);
         });
     }
 
-    int p,reslen;
+    int loadedcount,reslen;
     List<string> lsres;
     internal void SetResLoad(List<string> res,LoadManager.Resfun rescallback, float delaytime, string dec = "Loading",bool isclose= true)
     {
         _rescallback = rescallback;
-        time = delaytime;
+        _delaytime = delaytime;
         _dec = dec;
         _isclose = isclose;
-        p = 0;
+        loadedcount = 0;
         lsres = res;
         // A null or empty list has nothing to load, so loading is done at once.
         reslen = res == null ? 0 : res.Count;
-        gols = new List<GameObject>();
+        loadedgos = new List<GameObject>();
         if (reslen > 0)
         {
-            doloading(res[p]);
+            doloading(res[loadedcount]);
         }
         else
         {
