@@ -36,7 +36,7 @@ public class FailureWindow : UIWindowBase
     {
         // This is the same transition as the continue button, except that this static flag is set
         // first.
-        MainMenuStatus.iscom4agin = true;
+        MainMenuStatus.reopen_level_info = true;
         ApplicationStatusManager.EnterStatus<MainMenuStatus>();
     }
 

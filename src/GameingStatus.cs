@@ -223,8 +223,8 @@ public class GameingStatus : IApplicationStatus
                 // reaches 2.
                 AlterManager.relivenum++;
             }, () => {
-                // Continue failure sends the player to shop tab 4.
-                ShopWindow.defindx = 4;
+                // Continue failure sends the player to the diamond tab.
+                ShopWindow.defindx = (int)ShopWindow.shopindex.Present;
                 ApplicationStatusManager.GetStatus<MainMenuStatus>().OpenShopWindow();
             });
         }, () => {

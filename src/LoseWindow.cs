@@ -275,7 +275,7 @@ public class LoseWindow : UIWindowBase
     //回放按钮回调
     void Btn_again(InputUIOnClickEvent inputEvent)
     {
-        MainMenuStatus.iscom4agin = true;
+        MainMenuStatus.reopen_level_info = true;
         ApplicationStatusManager.EnterStatus<MainMenuStatus>();
     }
 

@@ -17,7 +17,7 @@ public class MainMenuStatus : IApplicationStatus
     /// When set, the level info window opens over the menu after loading; cleared on exit so it
     /// applies to one entry only.
     /// </summary>
-    public static bool iscom4agin = false;
+    public static bool reopen_level_info = false;
 
     private List<string> res;
     private bool isfree;
@@ -29,7 +29,7 @@ public class MainMenuStatus : IApplicationStatus
         {
             UIManager.CloseUIWindow<RoleTrialWindow>();
         }
-        iscom4agin = false;
+        reopen_level_info = false;
     }
 
     public override void OnEnterStatus()
@@ -44,7 +44,7 @@ public class MainMenuStatus : IApplicationStatus
 
         LoadManager.GetInstance().ShowLoading(res, () =>
         {//UI加载完成后的回调函数
-            if (iscom4agin)
+            if (reopen_level_info)
             {
                 OpenLevelInfoWindow();
             }

@@ -11,20 +11,20 @@ public class MainMenuWindow : UIWindowBase {
 
     void btn_tst(InputUIOnClickEvent inputEvent)
     {
-        ApplicationStatusManager.GetStatus<MainMenuStatus>().OpenLevelWindow(); ;
+        ApplicationStatusManager.GetStatus<MainMenuStatus>().OpenLevelWindow();
     }
 
     //开始游戏
     void StartGame(InputUIOnClickEvent inputEvent)
     {
-        string tst = GetText("txt_lv").text;
-        if (string.IsNullOrEmpty(tst))
+        string lv_text = GetText("txt_lv").text;
+        if (string.IsNullOrEmpty(lv_text))
         {
              lv = 1;
         }
         else
         {
-            if (!int.TryParse(tst, out lv)) return;
+            if (!int.TryParse(lv_text, out lv)) return;
         }
         ApplicationStatusManager.GetStatus<MainMenuStatus>().StartGame(lv);
     }

@@ -64,18 +64,18 @@ public class NewLevelWindow : UIWindowBase
 
         all_items = new List<NewLevel_item>();
 
-        string ff = string.Empty;
+        string prefab_name = string.Empty;
         for (int i = 0; i != allpage; ++i)
         {
             if (i > 6)
             {
-                ff = "NewLevel_item_07";
+                prefab_name = "NewLevel_item_07";
             }
             else
             {
-                ff = string.Format("NewLevel_item_0{0}", i);
+                prefab_name = string.Format("NewLevel_item_0{0}", i);
             }
-            NewLevel_item item = this.CreateItem(ff, "rsr_content") as NewLevel_item;
+            NewLevel_item item = this.CreateItem(prefab_name, "rsr_content") as NewLevel_item;
             item.transform.localPosition = Vector3.zero;
             item.Init(i);
             item.SetContent(i);
@@ -135,10 +135,10 @@ public class NewLevelWindow : UIWindowBase
         bool shop = AD.GetInstence().ADCanPlay(555) || AD.GetInstence().ADCanPlay(222);
         SetActive("EFX_ui_shop", shop);
         SetText("txt_shop_num", CfgData.GetLanString("Fight_11"));
-        bool canqd = AD.GetInstence().ADCanSign();
-        SetActive("EFX_ui_sign", canqd);
-        SetActive("EFX_ui_award", canqd);
-        SetActive("img_ad", !canqd);
+        bool can_sign = AD.GetInstence().ADCanSign();
+        SetActive("EFX_ui_sign", can_sign);
+        SetActive("EFX_ui_award", can_sign);
+        SetActive("img_ad", !can_sign);
         SetText("txt_ad_num", CfgData.GetLanString("13"));
     }
 
@@ -258,9 +258,9 @@ public class NewLevelWindow : UIWindowBase
         int idx = (lv-1) % pagenum;
         if (lv <= 5) return;
         
-        Vector2 locc = GetLvPos(page,idx);
-        locc.x = locc.x < 0 ? 0 : -locc.x;
-        SetPosition("rsr_content", locc.x, 0,0);
+        Vector2 pos = GetLvPos(page,idx);
+        pos.x = pos.x < 0 ? 0 : -pos.x;
+        SetPosition("rsr_content", pos.x, 0,0);
     }
 
     #endregion

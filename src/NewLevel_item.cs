@@ -17,8 +17,8 @@ public class NewLevel_item : UIBase
             GameObjectManager.DestroyGameObjectByPool(openeff);
         }
         openeff = null;
-        RectTransform R = this.transform.GetComponent<RectTransform>();
-        Size = R.sizeDelta;
+        RectTransform rect = this.transform.GetComponent<RectTransform>();
+        Size = rect.sizeDelta;
         CleanItem(false);
         RemoveAllListener();
         all_item_pos = new Dictionary<int, Vector2>();
@@ -28,10 +28,10 @@ public class NewLevel_item : UIBase
         int clear_stage = PlayerModel.GetInstence().GetClearStage();
         int current = clear_stage + 1;
         current = current > all ? all : current;
-        string pop_name;
+        string btn_name;
         for (int i = 0; i < pagenum; i++)
         {
-            pop_name = string.Format("btn_item_0{0}", i);
+            btn_name = string.Format("btn_item_0{0}", i);
             string bg_name = string.Format("img_bg_0{0}", i);
             string lv_name = string.Format("txt_lv_num_0{0}", i);
             string lock_name = string.Format("img_lock_0{0}", i);
@@ -42,7 +42,7 @@ public class NewLevel_item : UIBase
             string video = string.Format("img_video_0{0}", i);
 
             //初始化item位置
-            all_item_pos.Add(i, GetRectTransform(pop_name).anchoredPosition);
+            all_item_pos.Add(i, GetRectTransform(btn_name).anchoredPosition);
             SetActive(bg_name, false);
             SetActive(lv_name, false);
             SetActive(lock_name, false);
@@ -53,32 +53,32 @@ public class NewLevel_item : UIBase
 
             SetActive(eff_selected, false);
             
-            SetEnabeled(pop_name, false);
-            int ii = idx * pagenum + i + 1;
-            int st = PlayerModel.GetInstence().GetStageStar(ii);
+            SetEnabeled(btn_name, false);
+            int lv = idx * pagenum + i + 1;
+            int star_num = PlayerModel.GetInstence().GetStageStar(lv);
             //广告
-            bool ebv = HaveObject(video);
-            if (ebv)
+            bool has_video = HaveObject(video);
+            if (has_video)
             {
-                AddOnClickListener(video, Btn_video,ii.ToString());
+                AddOnClickListener(video, Btn_video,lv.ToString());
             }
             //玩家
-            SetText(lv_name, ii.ToString());
+            SetText(lv_name, lv.ToString());
             SetActive(bg_name, true);
             SetActive(lv_name, true);
 
-            SetActive(lock_name, ii > current ? true : false);
+            SetActive(lock_name, lv > current);
 
-            if (ii > all || ii > current) continue;
+            if (lv > all || lv > current) continue;
 
-            SetActive(star0, st > 0);
-            SetActive(star1, st > 1);
-            SetActive(star2, st > 2);
+            SetActive(star0, star_num > 0);
+            SetActive(star1, star_num > 1);
+            SetActive(star2, star_num > 2);
 
-            SetEnabeled(pop_name, true);
-            AddOnClickListener(pop_name, Btn_lv, ii.ToString());
+            SetEnabeled(btn_name, true);
+            AddOnClickListener(btn_name, Btn_lv, lv.ToString());
 
-            if (clear_stage == ii)
+            if (clear_stage == lv)
             {
                 AnimSystem.UguiAlpha(GetGameObject(star0), 0, 1, 0.3f);
                 AnimSystem.UguiAlpha(GetGameObject(star1), 0, 1, 0.3f, 0.3f);
@@ -100,7 +100,7 @@ public class NewLevel_item : UIBase
              
             }
 
-            if (current==ii)
+            if (current==lv)
             {
                 //play下一关的特效
                 openeff = GameObjectManager.CreateGameObjectByPool("EFX_ui_jiantou", GetGameObject(eff_selected));
@@ -109,7 +109,7 @@ public class NewLevel_item : UIBase
                 openeff.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
 
                 float tm = 0.2f;
-                if(ii<=1)
+                if(lv<=1)
                 {
                     tm = 0.2f;
                 }
@@ -157,8 +157,8 @@ public class NewLevel_item : UIBase
     void UpdateBox()
     {
         int allstar = 0;
-        SingleData SD = null;
-        GetBoxLv(boxidx,out allstar, out SD);
+        SingleData chapter = null;
+        GetBoxLv(boxidx,out allstar, out chapter);
 
         int totalstar = 0;
         //进度条
@@ -170,21 +170,21 @@ public class NewLevel_item : UIBase
 
             string redpoint = string.Format("img_box_redpoint_{0}", i);
             string cfgbox = string.Format("StarNum{0}",i + 1);//key
-            int box_star = SD.GetInt(cfgbox);
+            int box_star = chapter.GetInt(cfgbox);
 
             if (i == 2) totalstar = box_star;
-            bool canlqu = RecordManager.GetBoolRecord("BoxAward", boxidx + "|" + (i + 1));
+            bool is_claimed = RecordManager.GetBoolRecord("BoxAward", boxidx + "|" + (i + 1));
             SetActive(light, false);
             SetActive(img_close, false);
             SetActive(img_open, false);
             SetActive(redpoint, false);
 
-            SetActive(light, (allstar >= box_star) && (!canlqu) );
-            SetActive(img_close, !canlqu);
-            SetActive(redpoint, (allstar >= box_star) && (!canlqu));
-            SetActive(img_open, canlqu);
-            AddOnClickListener(img_close, Btn_Box_close, ((i + 1) + "|" + SD.GetString("ID")));
-            SetEnabeled(img_close,!canlqu && !(allstar<box_star));
+            SetActive(light, (allstar >= box_star) && (!is_claimed) );
+            SetActive(img_close, !is_claimed);
+            SetActive(redpoint, (allstar >= box_star) && (!is_claimed));
+            SetActive(img_open, is_claimed);
+            AddOnClickListener(img_close, Btn_Box_close, ((i + 1) + "|" + chapter.GetString("ID")));
+            SetEnabeled(img_close,!is_claimed && !(allstar<box_star));
             string txt_star_num = string.Format("txt_star_num{0}", i);
             SetText(txt_star_num, string.Format("{0}/{1}", allstar, box_star));
         }
@@ -195,17 +195,17 @@ public class NewLevel_item : UIBase
     private void Btn_Box_close(InputUIOnClickEvent e)
     {
         SetEnabeled(e.m_compName,false);
-        string[] pm=e.m_pram.Split('|');
-        string boxidx = pm[0];
-        string ID =pm[1];
+        string[] parts=e.m_pram.Split('|');
+        string box_num = parts[0];
+        string chapter_id =parts[1];
         var dt = PlayerModel.GetInstence().ChapterData();
-        SingleData sd= dt.GetLineFromKey(ID);
-        string[] itemkeys = new string[] { sd.GetString("Award" + boxidx) };
-        string[] itemnums = new string[] { sd.GetString("AwardNum" + boxidx) };
+        SingleData sd= dt.GetLineFromKey(chapter_id);
+        string[] itemkeys = new string[] { sd.GetString("Award" + box_num) };
+        string[] itemnums = new string[] { sd.GetString("AwardNum" + box_num) };
         PlayerModel.SetItem(itemkeys, itemnums);
         AlterManager.GetInstence().AwardAlter(itemkeys, itemnums);
-        RecordManager.SaveRecord("BoxAward", this.boxidx + "|" + boxidx, true);
-        Debug.Log("===>" + boxidx + "//" + ID);
+        RecordManager.SaveRecord("BoxAward", this.boxidx + "|" + box_num, true);
+        Debug.Log("===>" + box_num + "//" + chapter_id);
         UpdateBox();
     }
 

@@ -35,11 +35,11 @@ public class NotPowerWindow : UIWindowBase
             .GetLineFromKey(shopdata.GetString("pay"));
         var costicon = costitem.GetString("icon");
         UGUITool.set_icon(this.GetImage("img_cost_icon"), costicon);
-        var owonicon = ownitem.GetString("icon");
-        UGUITool.set_icon(this.GetImage("img_own_icon"), owonicon);
+        var ownicon = ownitem.GetString("icon");
+        UGUITool.set_icon(this.GetImage("img_own_icon"), ownicon);
         // The cost is shown as the raw float, so a whole-number cost like 5 displays as "5".
-        var float1 = shopdata.GetFloat("cost");
-        SetText("txt_cost_num", float1.ToString());
+        var cost = shopdata.GetFloat("cost");
+        SetText("txt_cost_num", cost.ToString());
         GameObject lay_al = this.GetGameObject("lay_al");
         // Slides the panel up 120 units into place with an overshoot while fading in from 0.1
         // alpha.
@@ -51,14 +51,13 @@ public class NotPowerWindow : UIWindowBase
         PlayerModel.GetInstence().Buy("7",
             (id, mt, xnum) =>
             {
-                string[] nk, nv;
+                string[] items, nums;
                 PlayerModel.GetInstence().GetAwardListNum(
-                    PlayerModel.DataType.shop, id, out nk, out nv);
+                    PlayerModel.DataType.shop, id, out items, out nums);
                 // Each listed award count is scaled by xnum, so a base count of "10" bought with
                 // xnum 3 shows "30".
-                nv = nv.Select(x => (int.Parse(x) * xnum).ToString()).ToArray();
-                AlterManager.GetInstence().GoodsAlter(nk, nv);
-                return;
+                nums = nums.Select(x => (int.Parse(x) * xnum).ToString()).ToArray();
+                AlterManager.GetInstence().GoodsAlter(items, nums);
             },
             (id, mt, xnum) =>
             {
@@ -71,10 +70,9 @@ public class NotPowerWindow : UIWindowBase
                     ShopWindow.defindx = index;
                     ApplicationStatusManager.GetStatus<MainMenuStatus>().OpenShopWindow();
                 }, null);
-                return;
             },
-            (id, mt, xnum) => { return; },
-            (id, mt, xnum) => { return; }, true);
+            (id, mt, xnum) => { },
+            (id, mt, xnum) => { }, true);
         // Closes right after requesting the purchase, whichever callback runs.
         UIManager.CloseUIWindow(this);
     }

@@ -57,26 +57,26 @@ public class NotificationInterface : MonoBehaviour {
 	{
 		// Both times use the same fixed date so only the time of day differs; e.g. 12:00:00
 		// against now 13:00:00 gives -3600, moved to 82800 s later.
-		DateTime nextnotity = new DateTime(2018,7,3,next_Hour,next_Minute,next_Second);//年月日一定要写不然time间隔可能变成负数
+		DateTime next_notify = new DateTime(2018,7,3,next_Hour,next_Minute,next_Second);//年月日一定要写不然time间隔可能变成负数
 		DateTime now = new DateTime(2018,7,3,DateTime.Now.Hour,DateTime.Now.Minute,DateTime.Now.Second);
-		double a = (nextnotity - now).TotalSeconds;
-		int delnext = 0;
-		if((int)a <= 0){
-			delnext = (int)a + 24*3600;
+		double diff_seconds = (next_notify - now).TotalSeconds;
+		int first_delay = 0;
+		if((int)diff_seconds <= 0){
+			first_delay = (int)diff_seconds + 24*3600;
 		}else{
             // Even when today's time is still ahead, the first notification is pushed to tomorrow
             // unless Rem_7Day is above zero.
             if (AD.GetInstence().Rem_7Day() > 0)
             {
-                delnext = (int)a;
+                first_delay = (int)diff_seconds;
             }
                else
             {
-                delnext = (int)a + 24 * 3600;
+                first_delay = (int)diff_seconds + 24 * 3600;
             }
 
         }
-		LocalNotification.SendRepeatingNotification(1, delnext * 1000,24*3600 * 1000, "Hello",
+		LocalNotification.SendRepeatingNotification(1, first_delay * 1000,24*3600 * 1000, "Hello",
             info, new Color32(0xff, 0x44, 0x44, 255), true, true, true,string.Empty, null, "default");
 	}
 

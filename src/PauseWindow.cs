@@ -103,13 +103,13 @@ public class PauseWindow : UIWindowBase
     }
     private void Btn_palyeagin(InputUIOnClickEvent e)
     {
-        // With no stamina left, offers the shop on tab 2 instead of retrying.
+        // With no stamina left, offers the shop on its energy tab instead of retrying.
         if (PlayerModel.GetInstence().GetHealthPower() <= 0)
         {
             AlterManager.GetInstence().InsufficientAlter
            ("3598", () =>
            {
-               ShopWindow.defindx = 2;
+               ShopWindow.defindx = (int)ShopWindow.shopindex.Power;
                ApplicationStatusManager.GetStatus<MainMenuStatus>().OpenShopWindow();
            }, null);
         }

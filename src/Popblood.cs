@@ -38,8 +38,8 @@ public class Popblood : UIBase {
             this.transform.forward = Camera.main.transform.forward;
         }
 
-		// Overwritten just below when the HTML colour parses; stays as the fallback if parsing
-		// fails.
+		// TryParseHtmlString always writes its out value, so this preset never shows; a colour
+		// that does not parse gives white.
 		Color _tempcolor = new Color(166f/255, 12f/255, 12f/255, 0);
         ColorUtility.TryParseHtmlString(color, out _tempcolor);
         GetTextMesh("Popblood").color = _tempcolor;

@@ -16,8 +16,7 @@ public class Sprite2D : MonoBehaviour
     {
         // Copies the camera's forward vector instead of calling LookAt, so the sprite stays
         // parallel to the view plane.
-        var xdir = Camera.main.transform.forward;
-        transform.forward = xdir;
+        transform.forward = Camera.main.transform.forward;
     }
 
 }

@@ -18,19 +18,19 @@ public class Super_info : UIBase
     {
         AnimSystem.StopAnim(gameObject);
 
-        var xcam = BuildWorld.GetInstence().GetCameras();
-        if(xcam == null)
+        var cameras = BuildWorld.GetInstence().GetCameras();
+        if(cameras == null)
         {
             // With no camera the object is still returned to the pool after the same 1.0 s.
             GameObjectManager.DestroyGameObjectByPool(gameObject, hidetime + waittime);
             return hidetime + waittime;
         }
 
-        if(xcam != null)
+        if(cameras != null)
         {
-            var xc = xcam.MainCamer;
-            transform.position = xc.transform.position + xc.transform.forward * 20;
-            transform.forward = xc.transform.forward;
+            var cam = cameras.MainCamer;
+            transform.position = cam.transform.position + cam.transform.forward * 20;
+            transform.forward = cam.transform.forward;
         }
         
         GetGameObject("spr_img").set_SpriteRender(img);

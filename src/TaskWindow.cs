@@ -85,8 +85,8 @@ public class TaskWindow : UIWindowBase
     {
         int i = 1;
        
-        bool TaskComplate = PlayerModel.GetInstence().TryComlateTask(1);
-        if (TaskComplate == true)
+        bool completed = PlayerModel.GetInstence().TryComlateTask(1);
+        if (completed == true)
         {
             GetGameObject("btn_buyok_" + i.ToString()).SetActive(true);
             GetGameObject("btn_open_" + i.ToString()).SetActive(false);
@@ -96,8 +96,8 @@ public class TaskWindow : UIWindowBase
     {
         int i = 2;
         
-        bool TaskComplate = PlayerModel.GetInstence().TryComlateTask(2);
-        if (TaskComplate == true)
+        bool completed = PlayerModel.GetInstence().TryComlateTask(2);
+        if (completed == true)
         {
             GetGameObject("btn_buyok_" + i.ToString()).SetActive(true);
             GetGameObject("btn_open_" + i.ToString()).SetActive(false);
@@ -106,8 +106,8 @@ public class TaskWindow : UIWindowBase
     public void open_3(InputUIOnClickEvent inputEvent)
     {
         int i = 3;
-        bool TaskComplate = PlayerModel.GetInstence().TryComlateTask(3);
-        if (TaskComplate == true)
+        bool completed = PlayerModel.GetInstence().TryComlateTask(3);
+        if (completed == true)
         {
             GetGameObject("btn_buyok_" + i.ToString()).SetActive(true);
             GetGameObject("btn_open_" + i.ToString()).SetActive(false);
@@ -116,8 +116,8 @@ public class TaskWindow : UIWindowBase
     public void open_4(InputUIOnClickEvent inputEvent)
     {
         int i = 4;
-        bool TaskComplate = PlayerModel.GetInstence().TryComlateTask(4);
-        if (TaskComplate == true)
+        bool completed = PlayerModel.GetInstence().TryComlateTask(4);
+        if (completed == true)
         {
             GetGameObject("btn_buyok_" + i.ToString()).SetActive(true);
             GetGameObject("btn_open_" + i.ToString()).SetActive(false);
@@ -126,8 +126,8 @@ public class TaskWindow : UIWindowBase
     public void open_5(InputUIOnClickEvent inputEvent)
     {
         int i = 5;
-        bool TaskComplate = PlayerModel.GetInstence().TryComlateTask(5);
-        if (TaskComplate == true)
+        bool completed = PlayerModel.GetInstence().TryComlateTask(5);
+        if (completed == true)
         {
             GetGameObject("btn_buyok_" + i.ToString()).SetActive(true);
             GetGameObject("btn_open_" + i.ToString()).SetActive(false);

@@ -28,9 +28,9 @@ public class TestWindow : UIWindowBase
         }
 
         // Text that is not an integer starts nothing.
-        int slvl;
-        if (!int.TryParse(txtlvl, out slvl)) return;
-        Debug.Log(string.Format("==>{0}", slvl));
-        ApplicationStatusManager.GetStatus<MainMenuStatus>().StartGame(slvl);
+        int lv;
+        if (!int.TryParse(txtlvl, out lv)) return;
+        Debug.Log(string.Format("==>{0}", lv));
+        ApplicationStatusManager.GetStatus<MainMenuStatus>().StartGame(lv);
     }
 }

@@ -35,22 +35,22 @@ public class UmengLogInterface : LogInterface
 
             // Stage events are also reported as level start, finish and fail, with info as the
             // level id.
-            if (data["name"].ToString() == ("StageEnter"))
+            if (data["name"].ToString() == "StageEnter")
             {
-                Umeng.GA.StartLevel((data["info"].ToString()));
+                Umeng.GA.StartLevel(data["info"].ToString());
 
             }
 
-            else if (data["name"].ToString() == ("StageWin"))
+            else if (data["name"].ToString() == "StageWin")
 
             {
 
-                Umeng.GA.FinishLevel((data["info"].ToString()));
+                Umeng.GA.FinishLevel(data["info"].ToString());
 
             }
-            else if (data["name"].ToString() == ("StageLose"))
+            else if (data["name"].ToString() == "StageLose")
             {
-                Umeng.GA.FailLevel((data["info"].ToString()));
+                Umeng.GA.FailLevel(data["info"].ToString());
             }
 
 
@@ -69,7 +69,7 @@ public class UmengLogInterface : LogInterface
             }
             // In this overload only "name" is required; the whole dictionary goes along as
             // attributes.
-            Umeng.Analytics.Event(data["name"].ToString(), data);
+            Umeng.Analytics.Event(data["name"], data);
         }
     }
 }

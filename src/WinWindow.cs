@@ -33,7 +33,7 @@ public class WinWindow : UIWindowBase
     }
 
     /// <summary>
-    /// As PauseWindow's retry: with no stamina left, offers the shop on tab 2 instead of a start.
+    /// As PauseWindow's retry: with no stamina left, offers the shop on its energy tab instead of a start.
     /// </summary>
     private void Play(GameingStatus.GameEvent start)
     {
@@ -41,7 +41,7 @@ public class WinWindow : UIWindowBase
         {
             AlterManager.GetInstence().InsufficientAlter("3598", () =>
             {
-                ShopWindow.defindx = 2;
+                ShopWindow.defindx = (int)ShopWindow.shopindex.Power;
                 ApplicationStatusManager.GetStatus<MainMenuStatus>().OpenShopWindow();
             }, null);
         }
