@@ -33,15 +33,15 @@ public class PlayerControlWindow : UIWindowBase
     Vector3 v3_right_down = new Vector3(0.8f,0f,-0.5f);
     Vector3 v3_left_up = new Vector3(-0.8f,0f,0.5f);
     Vector3 v3_left_down = new Vector3(-0.8f,0f,-0.5f);
-    Vector3 JoyStitickMove_v3_1 = new Vector3(1,0,0);
-    Vector3 JoyStitickMove_v3_to = new Vector3(0,0,0);
+    Vector3 arrow_zero_dir = Vector3.right;
+    Vector3 arrow_euler = Vector3.zero;
     /// <summary>
     /// True until the joystick has sent its first press; cleared after one PlayerControl_CVTSP call
     /// and set again on release, so each drag reports one direction only.
     /// </summary>
     bool SpMove = true;
     GameObject go_arrow;
-    float skill_fl;
+    float skill_cd_ratio;
     int click_index;
     Vector3 pos_up;
     Vector3 pos_down;
@@ -94,7 +94,7 @@ public class PlayerControlWindow : UIWindowBase
         GetGameObject("skill").SetActive(PlayerModel.GetInstence().hero.clear_stage >=
                                          PlayerModel.GetInstence().SetData().GetLineFromKey("open_skill_level")
                                              .GetInt("val"));
-        AddLongPressListener("real_ctrl" ,new InputEventHandle<InputUILongPressEvent>(vice_buttion_push_right));
+        AddLongPressListener("real_ctrl" ,new InputEventHandle<InputUILongPressEvent>(real_ctrl_press));
 
         AddLongPressListener("push", new InputEventHandle<InputUILongPressEvent>(push_key));
         AddOnClickListener("push", new InputEventHandle<InputUIOnClickEvent>(click_push_key));
@@ -120,8 +120,8 @@ public class PlayerControlWindow : UIWindowBase
     /// </summary>
     public void Skill_cd_100MS(params object[] l_objs)
     {
-        skill_fl = (Game.GetInstence().player_skill_cd_next - Game.GetInstence().GetTime()) / Game.GetInstence().player_skill_cd;
-        GetSlider("skill_cd_slider").value = skill_fl;
+        skill_cd_ratio = (Game.GetInstence().player_skill_cd_next - Game.GetInstence().GetTime()) / Game.GetInstence().player_skill_cd;
+        GetSlider("skill_cd_slider").value = skill_cd_ratio;
         GetGameObject("skill_can_use").SetActive(Game.GetInstence().player_skill_cd_next - Game.GetInstence().GetTime() <= 0);
         
     }
@@ -268,7 +268,7 @@ public class PlayerControlWindow : UIWindowBase
     public void ChangeButtonSide(int button_type)
     {
         if (button_type == 1)
-            GetGameObject("all_button").transform.eulerAngles = new Vector3(0, 0, 0);
+            GetGameObject("all_button").transform.eulerAngles = Vector3.zero;
         else if (button_type == 2)
             GetGameObject("all_button").transform.eulerAngles = new Vector3(0, 0, 315);
     }
@@ -334,7 +334,7 @@ public class PlayerControlWindow : UIWindowBase
     /// Press-down on the control area snapshots the four direction points and arms button_push when
     /// a touch is close enough; release clears it and sends a PressUp to stop movement.
     /// </summary>
-    void vice_buttion_push_right(InputUILongPressEvent e)
+    void real_ctrl_press(InputUILongPressEvent e)
     {
         if (e.m_LongPressType == InputUIEventType.PressUp)
         {
@@ -437,8 +437,8 @@ public class PlayerControlWindow : UIWindowBase
 
     void JoyStitickMove(Vector3 dir)
     {
-        JoyStitickMove_v3_to.z = angle_360(JoyStitickMove_v3_1, dir);
-        GetGameObject("content_arrow").transform.eulerAngles = JoyStitickMove_v3_to;
+        arrow_euler.z = angle_360(arrow_zero_dir, dir);
+        GetGameObject("content_arrow").transform.eulerAngles = arrow_euler;
         InputUILongPressEvent e = new InputUILongPressEvent();
         moveDir = Vector3.zero;
         if (dir == Vector3.zero)
@@ -540,7 +540,7 @@ public class PlayerControlWindow : UIWindowBase
 
             // Player_push is delayed 0.21 s after PlayerPush starts, giving the push animation
             // time to play first.
-            Timer.DelayCallBack(21f/100 , 
+            Timer.DelayCallBack(0.21f , 
                 (o) => {
                     Game.GetInstence().Player_push();
                 });

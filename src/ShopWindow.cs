@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Shop screen: one tab button per entry in the "page" field of shop row "0"; item cells for the
-/// chosen tab live in ouils, keyed by shop id.
+/// chosen tab live in shop_cells, keyed by shop id.
 /// </summary>
 public class ShopWindow : UIWindowBase
 {
@@ -19,8 +19,8 @@ public class ShopWindow : UIWindowBase
         Gold = 3,
         Present = 4,
     }
-    private List<UIBase> lsidex;
-    private Dictionary<string, UIBase> ouils = new Dictionary<string, UIBase>();
+    private List<UIBase> tab_btns;
+    private Dictionary<string, UIBase> shop_cells = new Dictionary<string, UIBase>();
     public int curridx = -1;
     private String _timestr = "ShopWindow";
     TimerEvent clocktime;
@@ -63,7 +63,7 @@ public class ShopWindow : UIWindowBase
         curridx = -1;
         RemoveAllListener();
         CleanItem();
-        lsidex = null;
+        tab_btns = null;
 
         shopbar.showshopaddbtn = true;
         shopbar.Close();
@@ -93,7 +93,7 @@ public class ShopWindow : UIWindowBase
         var xs = sd.GetString("page");
         var xsplit = xs.Split(',');
         int xsplitlen = xsplit.Length;
-        lsidex = new List<UIBase>();
+        tab_btns = new List<UIBase>();
         // A tab's index doubles as its page number: button i is labelled "Shop_" + (i + 1) and
         // passes i to Btn_indx, which filters shop rows by page == i.
         for (int i = 0; i < xsplitlen; i++)
@@ -106,13 +106,13 @@ public class ShopWindow : UIWindowBase
             dd.SetText("txt_idx", CfgData.GetLanString("Shop_" + (i + 1)));
             dd.name = i.ToString();
 
-            var ttt = (i + 1);
+            var order = i + 1;
             // Staggered entry: tab 0 fades and slides down over 0.1 s, tab 2 over 0.3 s, and so
             // on.
-            dd.GetGameObject("lay_ani").UguiAlpha(0f, 1, 0.1f * ttt, 0, InterpType.Default, true);
-            dd.GetGameObject("lay_ani").UguiMove(Vector3.up * 60f * ttt, Vector3.zero, 0.1f * ttt, 0, InterpType.Default);
+            dd.GetGameObject("lay_ani").UguiAlpha(0f, 1, 0.1f * order, 0, InterpType.Default, true);
+            dd.GetGameObject("lay_ani").UguiMove(Vector3.up * 60f * order, Vector3.zero, 0.1f * order, 0, InterpType.Default);
 
-            lsidex.Add(dd);
+            tab_btns.Add(dd);
         }
 
         if(defindx!=-1)
@@ -157,20 +157,20 @@ public class ShopWindow : UIWindowBase
     }
     void RemoveItem()
     {
-        foreach (var kv in ouils)
+        foreach (var kv in shop_cells)
         {
             DestroyItem(kv.Value);
         }
-        ouils = new Dictionary<string, UIBase>();
+        shop_cells = new Dictionary<string, UIBase>();
     }
 
     /// <summary>
     /// Rebuilds the item grid for one tab. Reselecting the current tab does nothing unless
-    /// foceupdate is true; a forced rebuild skips the entry animation.
+    /// forceupdate is true; a forced rebuild skips the entry animation.
     /// </summary>
-    void ShowIdex(int idx=0, bool foceupdate=false)
+    void ShowIdex(int idx=0, bool forceupdate=false)
     {
-        if(curridx==idx && foceupdate==false)
+        if(curridx==idx && forceupdate==false)
         {
             return;
         }
@@ -195,16 +195,16 @@ public class ShopWindow : UIWindowBase
         }
         else
         {
-            gl.padding = new RectOffset(0, 0, 00, 100);
+            gl.padding = new RectOffset(0, 0, 0, 100);
             gl.cellSize = new Vector3(511f, 370f);
             gl.spacing = new Vector2(1f, 100f);
         }
 
-        var lclen = lsidex.Count;
+        var lclen = tab_btns.Count;
 
         for(int i=0; i<lclen; i++)
         {
-            var xitem = lsidex[i];
+            var xitem = tab_btns[i];
             bool xisshow = idx == i;
             xitem.SetActive("img_btn_idx_down", xisshow);
         }
@@ -239,18 +239,18 @@ public class ShopWindow : UIWindowBase
             var ssd = PlayerModel.GetInstence().ItemData().GetLineFromKey(ser.GetString("item_id"));
             var sspay = PlayerModel.GetInstence().ItemData().GetLineFromKey(ser.GetString("pay"));
 
-            string xresloadstr = "item_shop_big";
+            string cell_prefab = "item_shop_big";
             if (idx != 0)
             {
-                xresloadstr = "item_shop_sm";
+                cell_prefab = "item_shop_sm";
             }
             if (idx == 1)
             {
-                xresloadstr = "item_shop_pops";
+                cell_prefab = "item_shop_pops";
             }
-            var dd = CreateItem(xresloadstr, "content");
-            dd.SetPosition(xresloadstr, 0, 0, 0, true);
-            dd.SetScale(xresloadstr, 1, 1, 1);
+            var dd = CreateItem(cell_prefab, "content");
+            dd.SetPosition(cell_prefab, 0, 0, 0, true);
+            dd.SetScale(cell_prefab, 1, 1, 1);
             dd.RemoveAllListener();
             if (idx == 0)
             {
@@ -273,17 +273,17 @@ public class ShopWindow : UIWindowBase
 
             if (idx > 1)
             {
-                var xxx = ser.GetString("ad")!="0";
+                var is_ad = ser.GetString("ad")!="0";
 
-                string xibg = xxx ? "UI_shop_di07" : "UI_shop_di05";
-                dd.GetImage("img_shop_bg").set_icon(xibg, false);
+                string bg_icon = is_ad ? "UI_shop_di07" : "UI_shop_di05";
+                dd.GetImage("img_shop_bg").set_icon(bg_icon, false);
             }
 
             // "0" for google_pay_id means the price is in game currency, so the currency icon is
             // shown; any other value means real money, shown as a CNY or USD string that depends
             // on the language.
-            bool xiscash = ser.GetString("google_pay_id") == "0";
-            dd.SetActive("img_shop_own_icon", xiscash);
+            bool show_pay_icon = ser.GetString("google_pay_id") == "0";
+            dd.SetActive("img_shop_own_icon", show_pay_icon);
             string s_cost = ser.GetString("cost");
             // A cost of "0" shows the Fight_11 text in place of a number.
             if (s_cost == "0")
@@ -308,9 +308,9 @@ public class ShopWindow : UIWindowBase
             dd.GetImage("img_shop_own_icon").set_icon(xpayspr, false);
             
             // Throws if two rows on the same page share an id.
-            ouils.Add(ser.GetString("id"), dd);
+            shop_cells.Add(ser.GetString("id"), dd);
 
-            if (foceupdate)
+            if (forceupdate)
             {
                 continue;
             }
@@ -319,9 +319,9 @@ public class ShopWindow : UIWindowBase
             // 0.48 s); later cells appear at once.
             if (j < 8)
             {
-                var ttt = (j + 1);
-                dd.GetGameObject("lay_ani").UguiAlpha(0f, 1, 0.1f * ttt, 0, InterpType.Default, true);
-                dd.GetGameObject("lay_ani").UguiMove(Vector3.right * 80f * ttt, Vector3.zero, 0.06f * ttt, 0, InterpType.Default);
+                var order = j + 1;
+                dd.GetGameObject("lay_ani").UguiAlpha(0f, 1, 0.1f * order, 0, InterpType.Default, true);
+                dd.GetGameObject("lay_ani").UguiMove(Vector3.right * 80f * order, Vector3.zero, 0.06f * order, 0, InterpType.Default);
             }
             
         }
@@ -337,8 +337,8 @@ public class ShopWindow : UIWindowBase
     /// </summary>
     void CheckTime()
     {
-        var isexit = false;
-        foreach (var item in ouils)
+        var has_timed_ad = false;
+        foreach (var item in shop_cells)
         {
             var skey = item.Key;
             var sdx = PlayerModel.GetInstence().ShopData().GetLineFromKey(skey);
@@ -352,12 +352,12 @@ public class ShopWindow : UIWindowBase
                 var b = AD.GetInstence().ADCanPlay(ad_id);
                 if (b == false)
                 {
-                    var bcan = AD.GetInstence().ADCanPlayInfo(ad_id);
-                    if(bcan != null)
+                    var play_info = AD.GetInstence().ADCanPlayInfo(ad_id);
+                    if(play_info != null)
                     {
-                        if (bcan.ADCanNotPlayType == AD.ADCanNotPlayType.Time)
+                        if (play_info.ADCanNotPlayType == AD.ADCanNotPlayType.Time)
                         {
-                            isexit = true;
+                            has_timed_ad = true;
                             break;
                         }
                     }
@@ -365,7 +365,7 @@ public class ShopWindow : UIWindowBase
             }
         }
 
-        if (isexit == true)
+        if (has_timed_ad == true)
         {
             if (clocktime == null)
             {
@@ -390,7 +390,7 @@ public class ShopWindow : UIWindowBase
     /// </summary>
     void UpdateItem(params object[] args)
     {
-        foreach (var item in ouils)
+        foreach (var item in shop_cells)
         {
             string shopid = item.Key;
             SingleData shopdata = PlayerModel.GetInstence().ShopData().GetLineFromKey(shopid);
@@ -436,8 +436,8 @@ public class ShopWindow : UIWindowBase
 
             //购买的价格
             uibase.SetActive("txt_btn_shop", !IsOwn);
-            var xiscash = shopdata.GetString("google_pay_id") == "0";
-            uibase.SetActive("img_shop_own_icon", xiscash);
+            var show_pay_icon = shopdata.GetString("google_pay_id") == "0";
+            uibase.SetActive("img_shop_own_icon", show_pay_icon);
             // This second call overrides the line above, so the currency icon shows whenever the
             // item is not owned, whatever its pay type.
             uibase.SetActive("img_shop_own_icon", !IsOwn);
@@ -472,15 +472,15 @@ public class ShopWindow : UIWindowBase
                     int Buy_Cost = shopdata.GetInt("cost");
                     if(shopdata.GetString("item_id") == "3597")
                     {
-                        var xxzzxx = PlayerModel.GetADItemNum(shopdata.GetString("item_id"));
+                        var watched_num = PlayerModel.GetADItemNum(shopdata.GetString("item_id"));
                         // For 3597 the button shows the remaining ad count, e.g. limit 5 with 2
                         // watched gives 3.
-                        Buy_Cost = Buy_Max - xxzzxx;
+                        Buy_Cost = Buy_Max - watched_num;
                     }
                     if (shopdata.GetString("item_id") == "3402")
                     {
-                        var xxzzxx = PlayerModel.GetADItemNum(shopdata.GetString("item_id"));
-                        Buy_Cost = Buy_Cost - xxzzxx;   //广告商店特殊处理,已经看过的不再计算在其中
+                        var watched_num = PlayerModel.GetADItemNum(shopdata.GetString("item_id"));
+                        Buy_Cost = Buy_Cost - watched_num;   //广告商店特殊处理,已经看过的不再计算在其中
                     }
                     // Zero or less remaining shows the Fight_11 text; otherwise a number for game
                     // currency, or the CNY or USD string for real money.
@@ -501,8 +501,8 @@ public class ShopWindow : UIWindowBase
     /// </summary>
     void ShowShopBox(SingleData itemsd, UIBase item)
     {
-        var xid = itemsd.GetString("ID");
-        if (xid == "3402")//广告
+        var item_id = itemsd.GetString("ID");
+        if (item_id == "3402")//广告
         {
             itemtxt1 = CfgData.GetLanString("Shop_7");
             itemtxt2 = CfgData.GetLanString("Shop_8").Replace("\\n", "\n");
@@ -510,14 +510,14 @@ public class ShopWindow : UIWindowBase
             item.SetActive("txt_corner2", true);
             item.SetActive("txt_corner3", false);
         }
-        else if (xid == "3400")//初心者
+        else if (item_id == "3400")//初心者
         {
             itemtxt1 = CfgData.GetLanString("Shop_9");
             item.SetActive("txt_corner1", true);
             item.SetActive("txt_corner2", false);
             item.SetActive("txt_corner3", false);
         }
-        else if (xid == "3401")//超值
+        else if (item_id == "3401")//超值
         {
             itemtxt3 = CfgData.GetLanString("Shop_10");
             item.SetActive("txt_corner1", false);
@@ -590,9 +590,9 @@ public class ShopWindow : UIWindowBase
             {
                 // Maps the missing currency to a tab through the MoneyTips enum and switches to
                 // that tab.
-                int xidx = (int)(PlayerModel.MoneyTips)Enum.Parse(typeof(PlayerModel.MoneyTips), _mt.ToString());
+                int tab_idx = (int)(PlayerModel.MoneyTips)Enum.Parse(typeof(PlayerModel.MoneyTips), _mt.ToString());
 
-                ShowIdex(xidx);
+                ShowIdex(tab_idx);
             });
         }, (string _shopid, PlayerModel.MoneyType _mt, int xnum) =>
         {
@@ -606,9 +606,9 @@ public class ShopWindow : UIWindowBase
     /// </summary>
     private void ShopAD(params object[] args)
     {
-        string xadid = args[0].ToString();
+        string adid = args[0].ToString();
         int shopid = -1;
-        switch (xadid)
+        switch (adid)
         {
             case "303":
                 shopid = 1;
@@ -625,7 +625,7 @@ public class ShopWindow : UIWindowBase
             default:
                 break;
         }
-        Debug.Log("===ShopAD>" + xadid + "//" + shopid);
+        Debug.Log("===ShopAD>" + adid + "//" + shopid);
         if(shopid==-1)
         {
             return;
