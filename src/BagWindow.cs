@@ -18,7 +18,7 @@ public class BagWindow : UIWindowBase
         PlayerModel.PlayerGrowUp.GAIN_GOLD,
         PlayerModel.PlayerGrowUp.SKILL_CD
     };
-    static readonly string[] costs = { "blood", "power", "speed", "gain", "gaincoin", "cd" };
+    static readonly string[] cost_columns = { "blood", "power", "speed", "gain", "gaincoin", "cd" };
 
     ShopBar shopbar;
 
@@ -88,7 +88,7 @@ public class BagWindow : UIWindowBase
             // the level, so a level can be bought only while the row after it exists too.
             SingleData next = pm.GrowUpData().GetLineFromKey(lv + 2) != null ? pm.GrowUpData().GetLineFromKey(lv + 1) : null;
             SetActive("btn_up_0" + i, next != null);
-            SetText("txt_cost_0" + i, next != null ? next.GetString(costs[i]) : string.Empty);
+            SetText("txt_cost_0" + i, next != null ? next.GetString(cost_columns[i]) : string.Empty);
         }
     }
 
@@ -109,7 +109,7 @@ public class BagWindow : UIWindowBase
         PlayerModel pm = PlayerModel.GetInstence();
         PlayerModel.PlayerGrowUp attr = attrs[int.Parse(e.m_pram)];
         string id = pm.hero.cfgid;
-        int cost = pm.GrowUpData().GetLineFromKey(pm.GetGrowUp_LV(attr, id) + 1).GetInt(costs[int.Parse(e.m_pram)]);
+        int cost = pm.GrowUpData().GetLineFromKey(pm.GetGrowUp_LV(attr, id) + 1).GetInt(cost_columns[int.Parse(e.m_pram)]);
         if (!pm.CheckItem("3596", cost))
         {
             AlterManager.GetInstence().KiwiAlter();

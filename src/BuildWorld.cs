@@ -108,12 +108,12 @@ public class BuildWorld
     void AddHead(SceneObject so)
     {
         GameObject go = GameObjectManager.CreateGameObjectByPool("Head_Info", null, true);
-        HeadInfo hi = go.GetComponent<HeadInfo>();
-        hi.id = so.id;
-        hi.owner = so;
+        HeadInfo head = go.GetComponent<HeadInfo>();
+        head.id = so.id;
+        head.owner = so;
         go.transform.position = so.transform.position + Vector3.up;
-        so.head = hi;
-        hi.SetLive(so.live);
+        so.head = head;
+        head.SetLive(so.live);
     }
 
     /// <summary>

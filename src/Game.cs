@@ -400,17 +400,17 @@ public class Game
     void BreakBlock(SceneObject block)
     {
         BuildWorld bw = BuildWorld.GetInstence();
-        int s = PlayerModel.GetInstence().SceneObjectData().GetLineFromKey(block.cfgid).GetInt("score");
-        if (s > 0)
+        int points = PlayerModel.GetInstence().SceneObjectData().GetLineFromKey(block.cfgid).GetInt("score");
+        if (points > 0)
         {
-            bw.PopBlood(block.id, "+" + s, "#FF800000");
+            bw.PopBlood(block.id, "+" + points, "#FF800000");
         }
         bw.RemoveObject(block);
         if (boxdienumwin != null && boxdienumwin.ContainsKey(block.cfgid))
         {
             boxdienumwin[block.cfgid] = Mathf.Max(0, boxdienumwin[block.cfgid] - 1);
         }
-        StageAddScore(s);
+        StageAddScore(points);
         // The remaining-target label listens to monsterdie.
         GlobalEvent.DispatchEvent(BuildWorld.Event4Game.monsterdie);
         CheckWin();
@@ -431,8 +431,8 @@ public class Game
         SingleData sd = pm.MonsterData().GetLineFromKey(m.cfgid);
         NowLiveMonster--;
         Check_Monster_key.Add(m.id);
-        int s = (int)(sd.GetInt("score") * (1 + pm.GetGrowUp_ATTR(PlayerModel.PlayerGrowUp.GAIN_SCORE, pm.hero.cfgid)));
-        bw.PopBlood(m.id, "+" + s, "#FF800000");
+        int points = (int)(sd.GetInt("score") * (1 + pm.GetGrowUp_ATTR(PlayerModel.PlayerGrowUp.GAIN_SCORE, pm.hero.cfgid)));
+        bw.PopBlood(m.id, "+" + points, "#FF800000");
         bw.RemoveObject(m);
         Boxdata loot = GetLoot(sd.GetString("drop"));
         if (loot != null)
@@ -443,7 +443,7 @@ public class Game
                 victorycondition[loot.cfgid] = Mathf.Max(0, victorycondition[loot.cfgid] - loot.num);
             }
         }
-        StageAddScore(s);
+        StageAddScore(points);
         pm.AddTaskComp(TaskType.KILL_MONSTER);
         GlobalEvent.DispatchEvent(BuildWorld.Event4Game.monsterdie);
         CheckWin();
@@ -462,8 +462,8 @@ public class Game
         BuildWorld bw = BuildWorld.GetInstence();
         Player p = bw.GetPlayer();
         p.PlayAction(SceneObject.Actions.skill, 0.5f);
-        SingleData sk = PlayerModel.GetInstence().SkillData().GetLineFromKey(PlayerModel.GetInstence().GetPlayerSkillID());
-        int range = sk == null ? 0 : sk.GetInt("range");
+        SingleData skill = PlayerModel.GetInstence().SkillData().GetLineFromKey(PlayerModel.GetInstence().GetPlayerSkillID());
+        int range = skill == null ? 0 : skill.GetInt("range");
         int dx = (int)Math.Round(save_last_player_side.x), dy = (int)Math.Round(save_last_player_side.y);
         for (int i = 0; i <= range; i++)
         {
@@ -481,13 +481,13 @@ public class Game
         }
     }
 
-    public void StageAddScore(int s)
+    public void StageAddScore(int points)
     {
         if (LvInfo == null)
         {
             return;
         }
-        Score += s;
+        Score += points;
         int top = LvInfo.m_star[2];
         now_score_per = top > 0 ? Mathf.Min(1f, (float)Score / top) : 1f;
         Star = 0;
