@@ -39,7 +39,7 @@ public class LoginStatus : IApplicationStatus
                 ApplicationStatusManager.EnterStatus<MainMenuStatus>();
             }, () => {
                 Debug.Log("===>LoginFaild===");
-                GlobalEvent.DispatchEvent(EnumEvents.Login.Logining, new object[] { "0" }); ;
+                GlobalEvent.DispatchEvent(EnumEvents.Login.Logining, new object[] { "0" });
             });
         }
         PlayerModel.SetMusic(PlayerModel.GetMusic());

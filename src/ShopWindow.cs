@@ -90,13 +90,11 @@ public class ShopWindow : UIWindowBase
         sr = GetScrollRect("sr_msk");
 
         var sd = PlayerModel.GetInstence().ShopData().GetLineFromKey("0");
-        var xs = sd.GetString("page");
-        var xsplit = xs.Split(',');
-        int xsplitlen = xsplit.Length;
+        var pages = sd.GetString("page").Split(',');
         tab_btns = new List<UIBase>();
         // A tab's index doubles as its page number: button i is labelled "Shop_" + (i + 1) and
         // passes i to Btn_indx, which filters shop rows by page == i.
-        for (int i = 0; i < xsplitlen; i++)
+        for (int i = 0; i < pages.Length; i++)
         {
             var dd = CreateItem("btn_shop_idx", "lay_ani_btns");
             dd.SetPosition("btn_shop_idx", 0, 0, 0, true);
@@ -200,13 +198,9 @@ public class ShopWindow : UIWindowBase
             gl.spacing = new Vector2(1f, 100f);
         }
 
-        var lclen = tab_btns.Count;
-
-        for(int i=0; i<lclen; i++)
+        for(int i=0; i<tab_btns.Count; i++)
         {
-            var xitem = tab_btns[i];
-            bool xisshow = idx == i;
-            xitem.SetActive("img_btn_idx_down", xisshow);
+            tab_btns[i].SetActive("img_btn_idx_down", idx == i);
         }
 
         var xpage = PlayerModel.GetInstence().GetShopFilter((int page) =>   // idx
@@ -232,8 +226,7 @@ public class ShopWindow : UIWindowBase
             return -1;
         });
 
-        var xlen = xpage.Count;
-        for (int j=0; j< xlen; j++)
+        for (int j=0; j< xpage.Count; j++)
         {
             var ser = xpage[j];
             var ssd = PlayerModel.GetInstence().ItemData().GetLineFromKey(ser.GetString("item_id"));
@@ -254,21 +247,17 @@ public class ShopWindow : UIWindowBase
             dd.RemoveAllListener();
             if (idx == 0)
             {
-                string xnn = CfgData.GetLanString(ssd.GetString("language_name"));
-                dd.SetText("txt_title", xnn);
+                dd.SetText("txt_title", CfgData.GetLanString(ssd.GetString("language_name")));
 
-                string xicon = ssd.GetString("icon");
-                dd.GetImage("img_shop_icon").set_icon(xicon);
+                dd.GetImage("img_shop_icon").set_icon(ssd.GetString("icon"));
 
                 ShowShopBox(ssd, dd);
             }
             else
             {
-                int itemnumc = ser.GetInt("item_num");
-                dd.SetText("txt_own_num", "X" + itemnumc.ToString());
+                dd.SetText("txt_own_num", "X" + ser.GetInt("item_num"));
 
-                string xicon = ssd.GetString("icon");
-                dd.GetImage("img_shop_icon").set_icon(xicon);
+                dd.GetImage("img_shop_icon").set_icon(ssd.GetString("icon"));
             }
 
             if (idx > 1)
@@ -304,8 +293,7 @@ public class ShopWindow : UIWindowBase
 
             dd.SetText("txt_btn_shop", s_cost);
             
-            string xpayspr = sspay.GetString("icon");
-            dd.GetImage("img_shop_own_icon").set_icon(xpayspr, false);
+            dd.GetImage("img_shop_own_icon").set_icon(sspay.GetString("icon"), false);
             
             // Throws if two rows on the same page share an id.
             shop_cells.Add(ser.GetString("id"), dd);
@@ -487,8 +475,7 @@ public class ShopWindow : UIWindowBase
                     string s_cost = Buy_Cost <= 0 ? CfgData.GetLanString("Fight_11") : shopdata.GetString("google_pay_id") == "0" ? Buy_Cost.ToString() : CfgData.GetLan() == "ChineseSimplified" ? shopdata.GetString("CNY") : shopdata.GetString("USD");
                     uibase.SetText("txt_btn_shop", s_cost);
 
-                    string xpayspr = payitemdata.GetString("icon");
-                    uibase.GetImage("img_shop_own_icon").set_icon(xpayspr, false);
+                    uibase.GetImage("img_shop_own_icon").set_icon(payitemdata.GetString("icon"), false);
 
                     
                 }
