@@ -94,7 +94,7 @@ public class ConfirmAlterWindow : UIWindowBase
         string des=string.Empty;
         if(des_key!=null)
         {
-            des = CfgData.GetLanString(sd_item.GetString("language_des"));
+            des = CfgData.GetLanString(des_key);
         }
         // Pass string.Empty, not null, to keep the item's own description. Any other value
         // replaces it.
